@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FloorLightningAnimtion : MonoBehaviour
+{
+    public void IdleSE()
+    {
+        ZalveTor.AudioManager.instance.PlaySE("");
+    }
+}
