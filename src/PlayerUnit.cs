@@ -2,6 +2,7 @@ using Cinemachine;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
+using ZalveTor;
 
 [RequireComponent(typeof(TrailRenderer))]
 public class PlayerUnit : CharacterUnit                                 //玩家單位          
