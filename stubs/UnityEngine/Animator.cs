@@ -30,7 +30,8 @@ namespace UnityEngine
 
         internal readonly List<Rule> rules = new List<Rule>();
 
-        /// <summary>When the parameter takes the value (a trigger: whenever it is set), calls the named event method on the animator's object after the time.</summary>
+        /// <summary>When the parameter takes the value (a trigger: whenever it is set), calls the named event method on the animator's object after the time.
+        /// A null parameter stands for the default state, which plays each time the animator is enabled.</summary>
         public void AddEvent(string parameter, object value, float time, string method) =>
             AddEvent(parameter, value, time, animator => EngineHost.SendMessageToObject(animator.gameObject, method));
 
@@ -68,6 +69,17 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
         public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
+
+        void OnEnable()
+        {
+            if (m_Controller == null) return;
+            foreach (var rule in m_Controller.rules.Where(r => r.parameter == null))
+            {
+                pending.Add(new Pending { rule = rule, remaining = rule.time });
+            }
+        }
+
+        void OnDisable() => pending.Clear();
 
         void Set(string name, object value, bool trigger = false)
         {

@@ -126,6 +126,24 @@ namespace UnityEngine
         static readonly List<Collider> colliders3D = new List<Collider>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static HashSet<(Collider, Collider)> touching3D = new HashSet<(Collider, Collider)>();
+        static readonly int[] ignoredLayers = new int[32];
+
+        /// <summary>Colliders on these two layers neither stop nor trigger each other.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore)
+            {
+                ignoredLayers[layer1] |= 1 << layer2;
+                ignoredLayers[layer2] |= 1 << layer1;
+            }
+            else
+            {
+                ignoredLayers[layer1] &= ~(1 << layer2);
+                ignoredLayers[layer2] &= ~(1 << layer1);
+            }
+        }
+
+        static bool Collide(Component a, Component b) => (ignoredLayers[a.gameObject.layer] & (1 << b.gameObject.layer)) == 0;
 
         internal static void Reset()
         {
@@ -134,6 +152,7 @@ namespace UnityEngine
             colliders3D.Clear();
             touching.Clear();
             touching3D.Clear();
+            Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
         }
 
         internal static void Register(Component c)
@@ -177,12 +196,12 @@ namespace UnityEngine
             {
                 foreach (var other in colliders.ToArray())
                 {
-                    if (!Live(other) || other.isTrigger || other.attachedRigidbody == rb) continue;
+                    if (!Live(other) || other.isTrigger || other.attachedRigidbody == rb || !Collide(mine, other)) continue;
                     Bounds a = mine.bounds, b = other.bounds;
                     if (!a.Intersects(b)) continue;
                     float pushUp = b.max.y - a.min.y, pushDown = a.max.y - b.min.y;
                     float pushRight = b.max.x - a.min.x, pushLeft = a.max.x - b.min.x;
-                    float dy = pushUp < pushDown ? pushUp : -pushDown;
+                    float dy = pushUp <= pushDown ? pushUp : -pushDown;
                     float dx = pushRight < pushLeft ? pushRight : -pushLeft;
                     var v = rb.velocity;
                     if (Math.Abs(dy) <= Math.Abs(dx))
@@ -210,7 +229,7 @@ namespace UnityEngine
                 {
                     Collider2D a = live[i], b = live[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    if (a.gameObject == b.gameObject) continue;
+                    if (a.gameObject == b.gameObject || !Collide(a, b)) continue;
                     var body = a.attachedRigidbody;
                     if (body != null && body == b.attachedRigidbody) continue;
                     if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
@@ -234,7 +253,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live3D.Length; j++)
                 {
                     Collider a = live3D[i], b = live3D[j];
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.bounds.Intersects(b.bounds)) now3D.Add((a, b));
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Collide(a, b) && a.bounds.Intersects(b.bounds)) now3D.Add((a, b));
                 }
             }
             foreach (var pair in now3D)
