@@ -22,7 +22,7 @@ namespace UnityEngine
         /// <summary>Clears every object, tween, coroutine, input and the clock, for a fresh run.</summary>
         public static void Reset()
         {
-            foreach (var go in gameObjects) MarkDestroyed(go);
+            foreach (var go in gameObjects.ToArray()) MarkDestroyed(go);
             gameObjects.Clear();
             behaviours.Clear();
             coroutines.Clear();
