@@ -44,6 +44,13 @@ namespace Naninovel.UI
         {
             systemConfig.SetToDefault();
             Fullscreen_Toggle.Init(!systemConfig.fullScreen);
+            // The config only writes the default volumes into the audio manager's fields; set them
+            // through it so that they are heard and saved.
+            var audio = ZalveTor.AudioManager.instance;
+            SetMasterVolume(audio.masterVolume);
+            SetBgmVolume(audio.bgmVolume);
+            SetSfxVolume(audio.sfxVolume);
+            SetVoiceVolume(audio.voiceVolume);
         }
 
         public void SetMasterVolume(float value)

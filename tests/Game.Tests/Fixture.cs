@@ -42,8 +42,11 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            // A message that threw is logged and passed over, as the engine does; no test may leave one.
+            Exception[] errors = EngineHost.errors.ToArray();
             EngineHost.Reset();
             if (File.Exists(PrefsPath)) File.Delete(PrefsPath);
+            Assert.Empty(errors);
         }
     }
 }

@@ -1,0 +1,359 @@
+using System.Linq;
+using Naninovel;
+using Naninovel.UI;
+using Play;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The menu's pages as a player uses them: the map, stories and the progress they make, the story
+    /// and CG galleries, the skin page, the settings and a level's battle result page.
+    /// </summary>
+    public class PagesTests : Fixture
+    {
+        readonly MenuScene menu;
+
+        public PagesTests()
+        {
+            menu = MenuScene.Build();
+        }
+
+        static ScriptPlayerService Player => (ScriptPlayerService)Engine.GetService<IScriptPlayer>();
+        static AudioService Audio => (AudioService)Engine.GetService<IAudioManager>();
+        static PlayerData Data => PlayerManager.instance.m_Data;
+        static bool StoryInput => Engine.GetService<IInputManager>().ProcessInput;
+        static string ActiveScene => SceneManager.GetActiveScene().name;
+
+        /// <summary>The next run of the game: nothing left but the preferences, read back from their file.</summary>
+        void Relaunch()
+        {
+            EngineHost.Reset();
+            PlayerPrefs.path = PrefsPath;
+            Managers.Build();
+            EngineHost.RunFrame();
+        }
+
+        /// <summary>Opens the map, waits for the stage's icon to fade in, clicks it; the scene after that frame.</summary>
+        string ClickStage(int index)
+        {
+            PageManager.instance.OpenNaninovelPage("MapUI");
+            Assert.False(menu.Clickable("Stage" + index));
+            EngineHost.RunSeconds(0.75f);
+            menu.Click("Stage" + index);
+            EngineHost.RunFrame();
+            return ActiveScene;
+        }
+
+        string ShownStages() => string.Join(" ", Enumerable.Range(0, 8).Where(i => menu.Stages[i].gameObject.activeSelf));
+
+        /// <summary>The story buttons shown, by title; "x" marks a locked one (lock shown, not clickable).</summary>
+        string ShownStories() => string.Join(" ", menu.Stories.Where(s => s.gameObject.activeSelf).Select(s =>
+        {
+            bool locked = ((Image)s.Get("Lock_Img")).gameObject.activeSelf;
+            Assert.NotEqual(locked, MenuScene.Clickable(s.GetComponent<Button>()));
+            return ((Text)s.Get("Title_txt")).text + (locked ? "x" : "");
+        }));
+
+        string ShownPreviews() =>
+            string.Join(" ", menu.Previews.Select(p => p.sprite.name + (MenuScene.Clickable(p.GetComponent<Button>()) ? "" : "x")));
+
+        /// <summary>The skin page's labels, then the shown character's body and face and the background.</summary>
+        string ShownSkin()
+        {
+            CharacterSkinData shown = menu.Characters.Single(c => c.gameObject.activeSelf);
+            return string.Join(" ", menu.SkinLabels.Select(t => t.text)) + ": " + ((Image)shown.Get("Body")).sprite.name + " "
+                + ((Image)shown.Get("Face")).sprite.name + " " + menu.Background.sprite.name;
+        }
+
+        [Theory]
+        [InlineData(7, -1, 2, "0 1 2", "10", "Menu")]
+        [InlineData(10, -1, 2, "0 1 2", null, "Level_1")]
+        [InlineData(10, 1, 2, "0 1 2", "11", "Menu")]
+        [InlineData(20, 2, 4, "0 1 3 4 5", null, "Stage_5")]
+        public void MapShowsStagesProgressAllowsAndClickPlaysStoryBossOrStage(int progress, int bossProgress, int stage, string shown, string script, string scene)
+        {
+            Data.Progress = progress;
+            Data.BossProgress = bossProgress;
+            ZalveTor.AudioManager.instance.SetBGM("BGM-map");
+            PageManager.instance.OpenNaninovelPage("MapUI");
+            Assert.Equal(shown, ShownStages());
+
+            Assert.Equal(scene, ClickStage(stage));
+            Assert.Equal(script, Player.PlayedScript);
+            Assert.Equal("", menu.OpenPages());
+            Assert.Empty(Audio.PlayingBgm);
+        }
+
+        [Fact]
+        public void LastBossGateGivesWayToStageOnceBossIsBeaten()
+        {
+            Data.Progress = 39;
+            Data.BossProgress = 4;
+            Assert.Equal("Level_5", ClickStage(1));
+
+            Data.BossProgress = 5;
+            Assert.Equal("Stage_2", ClickStage(1));
+        }
+
+        [Fact]
+        public void MapReopenedShowsNewlyAllowedStagesAndHidesEndedArc()
+        {
+            Data.Progress = 3;
+            PageManager.instance.OpenNaninovelPage("MapUI");
+            Assert.Equal("0", ShownStages());
+
+            PageManager.instance.CloseNaninovelPage("MapUI");
+            Data.Progress = 7;
+            PageManager.instance.OpenNaninovelPage("MapUI");
+            Assert.Equal("0 1 2", ShownStages());
+
+            PageManager.instance.CloseNaninovelPage("MapUI");
+            Data.Progress = 11;
+            PageManager.instance.OpenNaninovelPage("MapUI");
+            Assert.Equal("0 1", ShownStages());
+        }
+
+        [Fact]
+        public void FinishedStoryUnlocksItRaisesSavedProgressAndOpensNamedPage()
+        {
+            Data.Progress = 4;
+            AVGManager.instance.Play("5", "TransitionUI");
+            Player.Stop();
+            Assert.Equal(1, PlayerPrefs.GetInt("Story_5"));
+            Assert.Equal("TransitionUI", menu.OpenPages());
+
+            ManagerGroup.instance.StoryMode();
+            AVGManager.instance.Play("3", "");
+            Player.Stop();
+            Assert.Equal(1, PlayerPrefs.GetInt("Story_3"));
+            Assert.False(StoryInput);
+
+            Relaunch();
+            Assert.Equal(5, Data.Progress);
+        }
+
+        [Fact]
+        public void FinishedTalkScriptUnlocksAndSavesNothing()
+        {
+            Data.Progress = 4;
+            ManagerGroup.instance.NPC_TalkMode();
+            AVGManager.instance.Play("Melissa", "");
+            Player.Stop();
+            Assert.False(StoryInput);
+            Assert.Equal(4, Data.Progress);
+            Assert.False(PlayerPrefs.HasKey("PlayerData"));
+        }
+
+        [Fact]
+        public void StoryLibraryPagesChapterLocksUnseenStoriesAndPlaysOpenOne()
+        {
+            PlayerPrefs.SetInt("Story_2", 1);
+            PlayerPrefs.SetInt("Story_9", 1);
+            PageManager.instance.OpenNaninovelPage("CGLibraryUI");
+            menu.StoryMenu.Show();
+            menu.Click("Chapter1");
+            Assert.Equal("第\n一\n章\n", menu.StoryTitle.text);
+            Assert.Equal("1x 2 3x 4x 5x 6x 7x 8x", ShownStories());
+            Assert.False(menu.Clickable("StoryPev"));
+
+            menu.Click("StoryNext");
+            Assert.Equal("9 10x", ShownStories());
+            Assert.False(menu.Clickable("StoryNext"));
+
+            menu.Click("StoryPev");
+            Assert.Equal("1x 2 3x 4x 5x 6x 7x 8x", ShownStories());
+            menu.Click("Story1");
+            Assert.Equal("2", Player.PlayedScript);
+        }
+
+        [Fact]
+        public void ShorterChapterAfterSecondPageShowsOnlyItsStoriesWithoutPaging()
+        {
+            PageManager.instance.OpenNaninovelPage("CGLibraryUI");
+            menu.StoryMenu.Show();
+            menu.Click("Chapter1");
+            menu.Click("StoryNext");
+            menu.Story.Back();
+
+            menu.Click("Chapter2");
+            Assert.Equal("第\n二\n章\n", menu.StoryTitle.text);
+            Assert.Equal("11x 12x 13x 14x", ShownStories());
+            Assert.False(menu.Clickable("StoryNext"));
+            Assert.False(menu.Clickable("StoryPev"));
+        }
+
+        [Fact]
+        public void GalleryOpensSeenCgInViewThatFadesInStepsAndFadesOut()
+        {
+            PlayerPrefs.SetInt("Story_2", 1);
+            PageManager.instance.OpenNaninovelPage("CGLibraryUI");
+            menu.CGMenu.Show();
+            Assert.Equal("CG2a Lockx Lockx", ShownPreviews());
+
+            menu.Click("Preview0");
+            Assert.Equal("CG2a", menu.CGImage.sprite.name);
+            Assert.Equal(0, menu.CGImage.color.a);
+            EngineHost.RunSeconds(0.25f);
+            Assert.InRange(menu.CGImage.color.a, 0.1f, 0.99f);
+            EngineHost.RunSeconds(0.25f);
+            Assert.Equal(1, menu.CGImage.color.a, 3);
+
+            menu.Click("CGNext");
+            Assert.Equal("CG2b", menu.CGImage.sprite.name);
+            menu.Click("CGNext");
+            Assert.False(menu.Clickable("CGSkip"));
+            Assert.True(menu.CGView.gameObject.activeSelf);
+            EngineHost.RunSeconds(0.5f);
+            Assert.False(menu.CGView.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void GalleryShownAgainOpensCgOfStoryFinishedMeanwhile()
+        {
+            PageManager.instance.OpenNaninovelPage("CGLibraryUI");
+            menu.CGMenu.Show();
+            Assert.Equal("Lockx Lockx Lockx", ShownPreviews());
+            menu.CGMenu.Back();
+
+            AVGManager.instance.Play("5", "CGLibraryUI");
+            Player.Stop();
+            menu.CGMenu.Show();
+            Assert.Equal("Lockx CG5 Lockx", ShownPreviews());
+        }
+
+        [Fact]
+        public void SkinPageWrapsChoicesBothWaysAndZoomsItsView()
+        {
+            PageManager.instance.OpenNaninovelPage("CGLibraryUI");
+            menu.Library.Ch_Index = 1;
+            menu.Skin.Show();
+            Assert.Equal("表情 1 服裝 1 背景 1: C1Body0 C1Face0 Back0", ShownSkin());
+            menu.Click("PevFace");
+            menu.Click("PevSkin");
+            menu.Click("PevBackground");
+            Assert.Equal("表情 3 服裝 2 背景 2: C1Body1 C1Face2 Back1", ShownSkin());
+            menu.Click("NextFace");
+            menu.Click("NextSkin");
+            menu.Click("NextBackground");
+            Assert.Equal("表情 1 服裝 1 背景 1: C1Body0 C1Face0 Back0", ShownSkin());
+
+            menu.Click("NextSkin");
+            menu.Click("ShowSkinView");
+            Assert.Equal("C1Body1", ((Image)menu.SkinView.Get("Body_Img")).sprite.name);
+            Assert.Equal(0.5f, menu.SkinGroup.localScale.x, 3);
+            for (int i = 0; i < 3; i++)
+            {
+                Mouse.current.Scroll(new Vector2(0, 1));
+                EngineHost.RunFrame();
+            }
+            EngineHost.RunFrame();
+            Assert.Equal(0.8f, menu.SkinView.Size, 3);
+            Assert.InRange(menu.SkinGroup.localScale.x, 0.5f, 0.79f);
+            EngineHost.RunSeconds(0.25f);
+            Assert.Equal(0.8f, menu.SkinGroup.localScale.x, 3);
+        }
+
+        [Fact]
+        public void SkinPageBackOpensCharacterInfoAndReopeningStartsOver()
+        {
+            PageManager.instance.OpenNaninovelPage("CGLibraryUI");
+            menu.Skin.Show();
+            menu.Click("NextFace");
+            menu.Click("SkinBack");
+            Assert.False(menu.Skin.gameObject.activeSelf);
+            Assert.True(menu.CharacterInfo.gameObject.activeSelf);
+
+            menu.Library.Ch_Index = 1;
+            menu.Skin.Show();
+            Assert.Equal("表情 1 服裝 1 背景 1: C1Body0 C1Face0 Back0", ShownSkin());
+        }
+
+        [Fact]
+        public void SettingsSetWindowResolutionSkipModeAndKeepVolumesForNextRun()
+        {
+            Screen.SetResolution(1920, 1080, true);
+            menu.Options.gameObject.SetActive(true);
+            Assert.True(menu.FullscreenOff.activeSelf);
+            menu.Click("Fullscreen");
+            Assert.True(menu.FullscreenOn.activeSelf);
+            Assert.False(menu.FullscreenOff.activeSelf);
+            menu.Options.SetResolution(0);
+            Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
+            menu.Options.SetSkipMode((int)PlayerSkipMode.Everything);
+            Assert.Equal(PlayerSkipMode.Everything, Player.SkipMode);
+
+            menu.Options.SetMasterVolume(0.2f);
+            menu.Options.SetBgmVolume(0.4f);
+            menu.Options.SetSfxVolume(0.6f);
+            menu.Options.SetVoiceVolume(0.8f);
+            Assert.Equal(0.4f, Audio.BgmVolume);
+
+            Relaunch();
+            var restored = ZalveTor.AudioManager.instance;
+            Assert.True(restored.IsLoaded);
+            Assert.Equal(new[] { 0.2f, 0.4f, 0.6f, 0.8f }, new[] { restored.masterVolume, restored.bgmVolume, restored.sfxVolume, restored.voiceVolume });
+            Assert.Equal(new[] { 0.2f, 0.4f, 0.6f, 0.8f }, new[] { Audio.MasterVolume, Audio.BgmVolume, Audio.SfxVolume, Audio.VoiceVolume });
+        }
+
+        [Fact]
+        public void DefaultsRestoreFullScreenSystemResolutionLocaleAndHalfVolumes()
+        {
+            Screen.SetResolution(1280, 720, false);
+            menu.Options.gameObject.SetActive(true);
+            Assert.True(menu.FullscreenOn.activeSelf);
+            menu.Options.SetMasterVolume(0.2f);
+            menu.Options.SetVoiceVolume(0.9f);
+            Engine.GetService<ILocalizationManager>().SelectLocaleAsync("en");
+
+            menu.Options.SetToDefault();
+            Assert.Equal((Display.main.systemWidth, Display.main.systemHeight, true), (Screen.width, Screen.height, Screen.fullScreen));
+            Assert.True(menu.FullscreenOff.activeSelf);
+            Assert.Equal("zh-TW", ((LocalizationService)Engine.GetService<ILocalizationManager>()).SelectedLocale);
+            Assert.Equal(1, ((StateService)Engine.GetService<IStateManager>()).SettingsSaves);
+            Assert.Equal(new[] { 0.5f, 0.5f }, new[] { Audio.MasterVolume, Audio.VoiceVolume });
+
+            Relaunch();
+            Assert.Equal(new[] { 0.5f, 0.5f }, new[] { Audio.MasterVolume, Audio.VoiceVolume });
+        }
+
+        [Theory]
+        [InlineData("Again", "Level_1", "", false)]
+        [InlineData("BackToMap", "Menu", "MapUI", true)]
+        [InlineData("BackToMenu", "Menu", "MenuUI", true)]
+        public void BattleResultButtonLoadsItsSceneAndOpensPage(string button, string scene, string page, bool storyInput)
+        {
+            BattleResultPage result = menu.AddBattleResult("Level_1", "11", 1);
+            menu.Click(button);
+            EngineHost.RunFrame();
+            Assert.False(result);
+            Assert.Equal(scene, ActiveScene);
+            Assert.Equal(page, menu.OpenPages());
+            Assert.Equal(storyInput, StoryInput);
+        }
+
+        [Theory]
+        [InlineData("", 10, 1, null, "MapUI")]
+        [InlineData("21", 20, 2, "21", "TransitionUI")]
+        [InlineData("End", 38, 5, "41", "TransitionUI")]
+        public void PlayStorySavesBossProgressAndPlaysWinStory(string winScript, int progress, int bossProgress, string script, string page)
+        {
+            Data.Progress = progress;
+            menu.AddBattleResult("Level_" + bossProgress, winScript, bossProgress);
+            menu.Click("PlayStory");
+            EngineHost.RunFrame();
+            Assert.Equal("Menu", ActiveScene);
+            Assert.True(StoryInput);
+            Assert.Equal(script, Player.PlayedScript);
+            Player.Stop();
+            Assert.Equal(page, menu.OpenPages());
+
+            Relaunch();
+            Assert.Equal(bossProgress, Data.BossProgress);
+        }
+    }
+}
