@@ -97,6 +97,7 @@ public class StoryPage :CGLibraryPage
         if (m_Data.StoryList.Count > storyButtons.Count)
         {
             Next_Btn.gameObject.SetActive(true);
+            Pev_Btn.gameObject.SetActive(false);
         }
         else
         {

@@ -172,11 +172,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShorterChapterAfterSecondPageShowsOnlyItsStoriesWithoutPaging()
+        public void ChapterChosenAfterASecondPageStartsOnItsOwnFirstPage()
         {
             PageManager.instance.OpenNaninovelPage("CGLibraryUI");
             menu.StoryMenu.Show();
             menu.Click("Chapter1");
+            menu.Click("StoryNext");
+            menu.Story.Back();
+            menu.Click("Chapter1");
+            Assert.True(menu.Clickable("StoryNext"));
+            Assert.False(menu.Clickable("StoryPev"));
+
             menu.Click("StoryNext");
             menu.Story.Back();
 
