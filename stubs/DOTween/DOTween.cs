@@ -38,8 +38,6 @@ namespace DG.Tweening
         internal TweenCallback onUpdate;
         internal TweenCallback onComplete;
 
-        public bool IsActive() => !killed;
-
         internal virtual void Startup() { }
         internal abstract void Apply(float position);
 
@@ -214,7 +212,7 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Fixed tweens run on the fixed step; the stand-in's fixed step already ignores the time scale.</summary>
+        /// <summary>Fixed tweens run on the fixed step; the stand-in has no time scale to ignore.</summary>
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
         {
             t.updateType = updateType;

@@ -35,7 +35,6 @@ namespace UnityEngine
             Naninovel.Engine.Destroy();
             Time.time = 0;
             Time.frameCount = 0;
-            Time.timeScale = 1;
             Time.deltaTime = Time.fixedDeltaTime;
         }
 
@@ -53,13 +52,12 @@ namespace UnityEngine
             Time.frameCount++;
             CallStarts();
 
-            Time.deltaTime = step * Time.timeScale;
+            Time.deltaTime = step;
             Broadcast("FixedUpdate");
             DG.Tweening.DOTween.Step(DG.Tweening.UpdateType.Fixed, step);
-            Physics2D.Step(step * Time.timeScale);
+            Physics2D.Step(step);
 
-            Time.time += step * Time.timeScale;
-            Time.deltaTime = step * Time.timeScale;
+            Time.time += step;
             CallStarts();
             Broadcast("Update");
             StepCoroutines();
@@ -169,11 +167,10 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             var co = new Coroutine { owner = owner, routine = routine };
             if (Advance(co)) coroutines.Add(co);
-            return co;
         }
 
         /// <summary>Runs a coroutine to its next yield; false once it has ended.</summary>

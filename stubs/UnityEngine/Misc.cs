@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float deltaTime = 0.02f;
         public static float fixedDeltaTime = 0.02f;
         public static float time;
-        public static float timeScale = 1;
         public static int frameCount;
     }
 

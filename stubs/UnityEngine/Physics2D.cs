@@ -191,7 +191,7 @@ namespace UnityEngine
         /// <summary>Pushes a body out of the solid colliders it overlaps, along the shallower axis, and stops it on that axis.</summary>
         static void Resolve(Rigidbody2D rb)
         {
-            var own = rb.GetComponents<Collider2D>().Where(c => Live(c) && !c.isTrigger).ToArray();
+            var own = rb.gameObject.GetComponents<Collider2D>().Where(c => Live(c) && !c.isTrigger).ToArray();
             foreach (var mine in own)
             {
                 foreach (var other in colliders.ToArray())
