@@ -130,7 +130,7 @@ namespace Play
             GameObject bulletPrefab = Scene.Root("Bullet", 0, 0, Scene.EnemyAttack);
             bulletPrefab.Add<SpriteRenderer>();
             bulletPrefab.Add<Bullet>().Set("Speed", 6f).Set("Life", 5f);
-            Scene.AttackArea(bulletPrefab, 10, Scene.Player, 0.5f, 0.5f);
+            Scene.AttackArea(bulletPrefab, 5, Scene.Player, 0.5f, 0.5f);
             Scene.Child(pools, "BulletPool").Add<BulletPool>().Set("Prefab", bulletPrefab.GetComponent<Bullet>());
 
             GameObject damagePrefab = Scene.Root("Damage", 0, 0, Scene.UI);
@@ -327,13 +327,14 @@ namespace Play
             roots.Add(hydra);
         }
 
-        /// <summary>One line: the player's position and health, the boss's health and state, and the result once shown.</summary>
+        /// <summary>One line: the player's position and health, the boss's position, health and state, and the result once shown.</summary>
         public string Status()
         {
             string result = Victory.activeSelf ? " result=victory" : Fail.activeSelf ? " result=failure" : "";
             Vector3 p = Player.transform.position;
+            Vector3 b = Boss.transform.position;
             return $"t={Time.time:F2} player x={p.x:F2} y={p.y:F2} hp={Player.currentHealth}/{Player.maxHealth} " +
-                   $"boss hp={Boss.currentHealth}/{Boss.maxHealth} state={(Boss.isEnable ? Boss.curStateName : "waiting")}{result}";
+                   $"boss x={b.x:F2} y={b.y:F2} hp={Boss.currentHealth}/{Boss.maxHealth} state={(Boss.isEnable ? Boss.curStateName : "waiting")}{result}";
         }
     }
 }

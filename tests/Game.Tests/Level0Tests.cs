@@ -177,17 +177,17 @@ namespace Game.Tests
 
             Shoot();
             EngineHost.RunSeconds(0.6f);
-            Assert.Equal(90, level.Player.currentHealth);
+            Assert.Equal(95, level.Player.currentHealth);
             Assert.True(level.Player.isInvulnerable);
-            Assert.Equal("10", ((UnityEngine.UI.Text)Assert.Single(Active<DamageDisplay>()).Get("Damage_txt")).text);
+            Assert.Equal("5", ((UnityEngine.UI.Text)Assert.Single(Active<DamageDisplay>()).Get("Damage_txt")).text);
 
             Shoot(1);
             EngineHost.RunSeconds(0.6f);
-            Assert.Equal(90, level.Player.currentHealth);
-            Assert.Equal(0.9f, ((UnityEngine.UI.Image)level.PlayerHP.Get("Hp_Bar")).fillAmount, 3);
+            Assert.Equal(95, level.Player.currentHealth);
+            Assert.Equal(0.95f, ((UnityEngine.UI.Image)level.PlayerHP.Get("Hp_Bar")).fillAmount, 3);
             Assert.False(level.Player.isHurt);
 
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < 19; i++)
             {
                 Shoot();
                 EngineHost.RunSeconds(1.1f);
