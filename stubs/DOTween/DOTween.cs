@@ -32,7 +32,6 @@ namespace DG.Tweening
         internal float elapsed;
         internal bool started;
         internal bool killed;
-        internal bool nested;
         internal Ease ease = Ease.OutQuad;
         internal UpdateType updateType = UpdateType.Normal;
         internal TweenCallback onUpdate;
@@ -103,7 +102,6 @@ namespace DG.Tweening
         public Sequence Append(Tween tween)
         {
             if (tween == null) return this;
-            tween.nested = true;
             DOTween.tweens.Remove(tween);
             items.Add((duration, tween));
             duration += tween.duration;
