@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -12,30 +13,38 @@ namespace Play
     /// </summary>
     public static class Program
     {
+        /// <summary>The scenes this start builds, by name, each when the game loads it.</summary>
+        public static readonly Dictionary<string, Func<BossLevel>> Scenes = new Dictionary<string, Func<BossLevel>>
+        {
+            ["Level_0"] = Level0.Build,
+        };
+
         public static int Main(string[] args)
         {
             string stage = args.Length > 0 ? args[0] : "Level_0";
             string prefs = Environment.GetEnvironmentVariable("ZALVETOR_PREFS");
             if (!string.IsNullOrEmpty(prefs)) PlayerPrefs.path = prefs;
 
-            Level0 level = null;
+            BossLevel level = null;
             bool quit = false;
             Application.quitting += () => quit = true;
             SceneManager.sceneLoaded += (scene, mode) =>
             {
-                if (scene.name == "Level_0") level = Level0.Build();
-                else Console.WriteLine($"This start builds only Level_0; {scene.name} is not built.");
+                level = null;
+                if (Scenes.TryGetValue(scene.name, out Func<BossLevel> build)) level = build();
+                else Console.WriteLine($"This start does not build the scene {scene.name} yet.");
             };
 
             Managers.Build();
             EngineHost.RunFrame();
-            if (stage != "Level_0")
+            if (!Scenes.ContainsKey(stage))
             {
-                Console.Error.WriteLine($"Unknown stage {stage}; this start builds Level_0.");
+                Console.Error.WriteLine($"Unknown stage {stage}; this start builds {string.Join(", ", Scenes.Keys)}.");
                 return 2;
             }
-            level = Level0.Build();
-            Console.WriteLine("Level_0 ready. Commands: press KEY, release KEY, tap KEY, wait SECONDS, quit.");
+            SceneManager.LoadScene(stage);
+            EngineHost.RunFrame();
+            Console.WriteLine($"{stage} ready. Commands: press KEY, release KEY, tap KEY, wait SECONDS, quit.");
 
             string line;
             while (!quit && (line = Console.ReadLine()) != null)
