@@ -13,10 +13,10 @@ namespace Play
     /// </summary>
     public static class Program
     {
-        /// <summary>The scenes this start builds, by name, each when the game loads it.</summary>
-        public static readonly Dictionary<string, Func<BossLevel>> Scenes = new Dictionary<string, Func<BossLevel>>
+        /// <summary>The scenes this start builds, by name, each when the game loads it; a build hands back the scene's status line.</summary>
+        public static readonly Dictionary<string, Func<Func<string>>> Scenes = new Dictionary<string, Func<Func<string>>>
         {
-            ["Level_0"] = Level0.Build,
+            ["Level_0"] = () => Level0.Build().Status,
         };
 
         public static int Main(string[] args)
@@ -25,13 +25,13 @@ namespace Play
             string prefs = Environment.GetEnvironmentVariable("ZALVETOR_PREFS");
             if (!string.IsNullOrEmpty(prefs)) PlayerPrefs.path = prefs;
 
-            BossLevel level = null;
+            Func<string> status = null;
             bool quit = false;
             Application.quitting += () => quit = true;
             SceneManager.sceneLoaded += (scene, mode) =>
             {
-                level = null;
-                if (Scenes.TryGetValue(scene.name, out Func<BossLevel> build)) level = build();
+                status = null;
+                if (Scenes.TryGetValue(scene.name, out Func<Func<string>> build)) status = build();
                 else Console.WriteLine($"This start does not build the scene {scene.name} yet.");
             };
 
@@ -66,7 +66,7 @@ namespace Play
                         break;
                     case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                         EngineHost.RunSeconds(seconds);
-                        if (level != null) Console.WriteLine(level.Status());
+                        if (status != null) Console.WriteLine(status());
                         break;
                     case "quit":
                         quit = true;
