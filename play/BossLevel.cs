@@ -115,6 +115,11 @@ namespace Play
                 .Set("Cur_StageName", stageName)
                 .Set("Win_ScriptName", winScript)
                 .Set("BossProgress", bossProgress);
+            // Victory goes on to the win story; a failure tries again or leaves for the map or the menu.
+            Clicks.Add(Scene.Child(Victory, "PlayStory"), ResultPage.PlayStory);
+            Clicks.Add(Scene.Child(Fail, "Again"), ResultPage.Again);
+            Clicks.Add(Scene.Child(Fail, "BackToMap"), ResultPage.BackToMap);
+            Clicks.Add(Scene.Child(Fail, "BackToMenu"), ResultPage.BackToMenu);
 
             // The stage mask fades in and hands the input to the player.
             GameObject stageMask = Scene.Child(canvas, "StageMask");

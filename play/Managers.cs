@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Play
 {
     /// <summary>
-    /// The manager group as the first scene holds it, started as the intro starts it.
+    /// The manager group as the first scene holds it, started as the intro starts it, and the Naninovel UI it keeps.
     /// </summary>
     public static class Managers
     {
@@ -19,6 +19,7 @@ namespace Play
             root.Add<PageManager>();
             root.SetActive(true);
             ManagerGroup.instance.Init();
+            NaninovelUI.Build();
             return root;
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Naninovel;
+using Naninovel.UI;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -9,7 +11,7 @@ namespace Play
 {
     /// <summary>
     /// The start: builds the manager group and a stage as their scenes hold them, then runs frames
-    /// from typed commands: press KEY, release KEY, tap KEY, wait SECONDS, quit.
+    /// from typed commands: press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, wait SECONDS, quit.
     /// </summary>
     public static class Program
     {
@@ -17,7 +19,26 @@ namespace Play
         public static readonly Dictionary<string, Func<Func<string>>> Scenes = new Dictionary<string, Func<Func<string>>>
         {
             ["Level_0"] = () => Level0.Build().Status,
+            ["Menu"] = () => NaninovelUI.Backdrop("Menu"),
+            ["Map"] = () => NaninovelUI.Backdrop("Map"),
         };
+
+        const string Commands = "press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, wait SECONDS, quit";
+
+        /// <summary>The loaded scene's status line.</summary>
+        public static Func<string> Status;
+
+        /// <summary>The start joins the game: each scene the game loads is built through Scenes; one it does not build is not loaded, and the game stays where it is.</summary>
+        public static void Join()
+        {
+            SceneManager.inBuild = name =>
+            {
+                if (Scenes.ContainsKey(name)) return true;
+                Console.WriteLine($"This start does not build the scene {name} yet; the game stays in {SceneManager.GetActiveScene().name}.");
+                return false;
+            };
+            SceneManager.sceneLoaded += (scene, mode) => Status = Scenes[scene.name]();
+        }
 
         public static int Main(string[] args)
         {
@@ -25,16 +46,9 @@ namespace Play
             string prefs = Environment.GetEnvironmentVariable("ZALVETOR_PREFS");
             if (!string.IsNullOrEmpty(prefs)) PlayerPrefs.path = prefs;
 
-            Func<string> status = null;
             bool quit = false;
             Application.quitting += () => quit = true;
-            SceneManager.sceneLoaded += (scene, mode) =>
-            {
-                status = null;
-                if (Scenes.TryGetValue(scene.name, out Func<Func<string>> build)) status = build();
-                else Console.WriteLine($"This start does not build the scene {scene.name} yet.");
-            };
-
+            Join();
             Managers.Build();
             EngineHost.RunFrame();
             if (!Scenes.ContainsKey(stage))
@@ -44,7 +58,14 @@ namespace Play
             }
             SceneManager.LoadScene(stage);
             EngineHost.RunFrame();
-            Console.WriteLine($"{stage} ready. Commands: press KEY, release KEY, tap KEY, wait SECONDS, quit.");
+            if (stage == "Menu")
+            {
+                // As the intro hands over: the story mode, and the menu open.
+                ManagerGroup.instance.StoryMode();
+                PageManager.instance.OpenNaninovelPage("MenuUI");
+                EngineHost.RunFrame();
+            }
+            Console.WriteLine($"{stage} ready. Commands: {Commands}.");
 
             string line;
             while (!quit && (line = Console.ReadLine()) != null)
@@ -64,15 +85,26 @@ namespace Play
                         EngineHost.RunFrame();
                         Keyboard.current.Release(words[1]);
                         break;
+                    case "click" when words.Length == 2:
+                        if (!Clicks.Click(words[1])) Console.WriteLine($"No button named {words[1]} can be clicked now.");
+                        break;
+                    case "scroll" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float amount):
+                        Mouse.current.Scroll(new Vector2(0, amount));
+                        break;
+                    case "story-end":
+                        var player = (ScriptPlayerService)Engine.GetService<IScriptPlayer>();
+                        if (player.PlayedScript == null) Console.WriteLine("No script is playing.");
+                        else player.Stop();
+                        break;
                     case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                         EngineHost.RunSeconds(seconds);
-                        if (status != null) Console.WriteLine(status());
+                        if (Status != null) Console.WriteLine(Status());
                         break;
                     case "quit":
                         quit = true;
                         break;
                     default:
-                        Console.WriteLine("Commands: press KEY, release KEY, tap KEY, wait SECONDS, quit. Keys: a d leftArrow rightArrow space j k 1 2 3 0 e.");
+                        Console.WriteLine($"Commands: {Commands}. Keys: a d leftArrow rightArrow space j k 1 2 3 0 e.");
                         break;
                 }
             }

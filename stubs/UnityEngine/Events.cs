@@ -92,11 +92,15 @@ namespace UnityEngine.SceneManagement
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
+        /// <summary>Host side: whether a scene is in the build; one that is not is not loaded, as the engine refuses it.</summary>
+        public static Func<string, bool> inBuild;
+
         public static Scene GetActiveScene() => new Scene { name = active };
 
         public static void LoadScene(string sceneName)
         {
             Debug.Log("LoadScene:" + sceneName);
+            if (inBuild != null && !inBuild(sceneName)) return;
             pending = sceneName;
         }
 
@@ -114,6 +118,7 @@ namespace UnityEngine.SceneManagement
             active = "";
             pending = null;
             sceneLoaded = null;
+            inBuild = null;
         }
 
         /// <summary>Host side: names the scene the host has built by hand.</summary>

@@ -16,11 +16,14 @@ namespace Game.Tests
     /// </summary>
     public class PagesTests : Fixture
     {
-        readonly MenuScene menu;
+        readonly NaninovelUI menu;
 
         public PagesTests()
         {
-            menu = MenuScene.Build();
+            menu = NaninovelUI.Current;
+            // The pages show over the Menu scene, as the intro leaves the game.
+            SceneManager.LoadScene("Menu");
+            EngineHost.RunFrame();
         }
 
         static ScriptPlayerService Player => (ScriptPlayerService)Engine.GetService<IScriptPlayer>();
@@ -28,6 +31,10 @@ namespace Game.Tests
         static PlayerData Data => PlayerManager.instance.m_Data;
         static bool StoryInput => Engine.GetService<IInputManager>().ProcessInput;
         static string ActiveScene => SceneManager.GetActiveScene().name;
+
+        static bool Clickable(string name) => Clicks.Find(name) != null;
+
+        static void Click(string name) => Assert.True(Clicks.Click(name), name + " cannot be clicked");
 
         /// <summary>The next run of the game: nothing left but the preferences, read back from their file.</summary>
         void Relaunch()
@@ -42,9 +49,9 @@ namespace Game.Tests
         string ClickStage(int index)
         {
             PageManager.instance.OpenNaninovelPage("MapUI");
-            Assert.False(menu.Clickable("Stage" + index));
+            Assert.False(Clickable("Stage" + index));
             EngineHost.RunSeconds(0.75f);
-            menu.Click("Stage" + index);
+            Click("Stage" + index);
             EngineHost.RunFrame();
             return ActiveScene;
         }
@@ -55,12 +62,12 @@ namespace Game.Tests
         string ShownStories() => string.Join(" ", menu.Stories.Where(s => s.gameObject.activeSelf).Select(s =>
         {
             bool locked = ((Image)s.Get("Lock_Img")).gameObject.activeSelf;
-            Assert.NotEqual(locked, MenuScene.Clickable(s.GetComponent<Button>()));
+            Assert.NotEqual(locked, Clicks.Clickable(s.GetComponent<Button>()));
             return ((Text)s.Get("Title_txt")).text + (locked ? "x" : "");
         }));
 
         string ShownPreviews() =>
-            string.Join(" ", menu.Previews.Select(p => p.sprite.name + (MenuScene.Clickable(p.GetComponent<Button>()) ? "" : "x")));
+            string.Join(" ", menu.Previews.Select(p => p.sprite.name + (Clicks.Clickable(p.GetComponent<Button>()) ? "" : "x")));
 
         /// <summary>The skin page's labels, then the shown character's body and face and the background.</summary>
         string ShownSkin()
@@ -156,18 +163,18 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Story_9", 1);
             PageManager.instance.OpenNaninovelPage("CGLibraryUI");
             menu.StoryMenu.Show();
-            menu.Click("Chapter1");
+            Click("Chapter1");
             Assert.Equal("第\n一\n章\n", menu.StoryTitle.text);
             Assert.Equal("1x 2 3x 4x 5x 6x 7x 8x", ShownStories());
-            Assert.False(menu.Clickable("StoryPev"));
+            Assert.False(Clickable("StoryPev"));
 
-            menu.Click("StoryNext");
+            Click("StoryNext");
             Assert.Equal("9 10x", ShownStories());
-            Assert.False(menu.Clickable("StoryNext"));
+            Assert.False(Clickable("StoryNext"));
 
-            menu.Click("StoryPev");
+            Click("StoryPev");
             Assert.Equal("1x 2 3x 4x 5x 6x 7x 8x", ShownStories());
-            menu.Click("Story1");
+            Click("Story1");
             Assert.Equal("2", Player.PlayedScript);
         }
 
@@ -176,21 +183,21 @@ namespace Game.Tests
         {
             PageManager.instance.OpenNaninovelPage("CGLibraryUI");
             menu.StoryMenu.Show();
-            menu.Click("Chapter1");
-            menu.Click("StoryNext");
+            Click("Chapter1");
+            Click("StoryNext");
             menu.Story.Back();
-            menu.Click("Chapter1");
-            Assert.True(menu.Clickable("StoryNext"));
-            Assert.False(menu.Clickable("StoryPev"));
+            Click("Chapter1");
+            Assert.True(Clickable("StoryNext"));
+            Assert.False(Clickable("StoryPev"));
 
-            menu.Click("StoryNext");
+            Click("StoryNext");
             menu.Story.Back();
 
-            menu.Click("Chapter2");
+            Click("Chapter2");
             Assert.Equal("第\n二\n章\n", menu.StoryTitle.text);
             Assert.Equal("11x 12x 13x 14x", ShownStories());
-            Assert.False(menu.Clickable("StoryNext"));
-            Assert.False(menu.Clickable("StoryPev"));
+            Assert.False(Clickable("StoryNext"));
+            Assert.False(Clickable("StoryPev"));
         }
 
         [Fact]
@@ -201,7 +208,7 @@ namespace Game.Tests
             menu.CGMenu.Show();
             Assert.Equal("CG2a Lockx Lockx", ShownPreviews());
 
-            menu.Click("Preview0");
+            Click("Preview0");
             Assert.Equal("CG2a", menu.CGImage.sprite.name);
             Assert.Equal(0, menu.CGImage.color.a);
             EngineHost.RunSeconds(0.25f);
@@ -209,10 +216,10 @@ namespace Game.Tests
             EngineHost.RunSeconds(0.25f);
             Assert.Equal(1, menu.CGImage.color.a, 3);
 
-            menu.Click("CGNext");
+            Click("CGNext");
             Assert.Equal("CG2b", menu.CGImage.sprite.name);
-            menu.Click("CGNext");
-            Assert.False(menu.Clickable("CGSkip"));
+            Click("CGNext");
+            Assert.False(Clickable("CGSkip"));
             Assert.True(menu.CGView.gameObject.activeSelf);
             EngineHost.RunSeconds(0.5f);
             Assert.False(menu.CGView.gameObject.activeSelf);
@@ -239,17 +246,17 @@ namespace Game.Tests
             menu.Library.Ch_Index = 1;
             menu.Skin.Show();
             Assert.Equal("表情 1 服裝 1 背景 1: C1Body0 C1Face0 Back0", ShownSkin());
-            menu.Click("PevFace");
-            menu.Click("PevSkin");
-            menu.Click("PevBackground");
+            Click("PevFace");
+            Click("PevSkin");
+            Click("PevBackground");
             Assert.Equal("表情 3 服裝 2 背景 2: C1Body1 C1Face2 Back1", ShownSkin());
-            menu.Click("NextFace");
-            menu.Click("NextSkin");
-            menu.Click("NextBackground");
+            Click("NextFace");
+            Click("NextSkin");
+            Click("NextBackground");
             Assert.Equal("表情 1 服裝 1 背景 1: C1Body0 C1Face0 Back0", ShownSkin());
 
-            menu.Click("NextSkin");
-            menu.Click("ShowSkinView");
+            Click("NextSkin");
+            Click("ShowSkinView");
             Assert.Equal("C1Body1", ((Image)menu.SkinView.Get("Body_Img")).sprite.name);
             Assert.Equal(0.5f, menu.SkinGroup.localScale.x, 3);
             for (int i = 0; i < 3; i++)
@@ -269,8 +276,8 @@ namespace Game.Tests
         {
             PageManager.instance.OpenNaninovelPage("CGLibraryUI");
             menu.Skin.Show();
-            menu.Click("NextFace");
-            menu.Click("SkinBack");
+            Click("NextFace");
+            Click("SkinBack");
             Assert.False(menu.Skin.gameObject.activeSelf);
             Assert.True(menu.CharacterInfo.gameObject.activeSelf);
 
@@ -285,7 +292,7 @@ namespace Game.Tests
             Screen.SetResolution(1920, 1080, true);
             menu.Options.gameObject.SetActive(true);
             Assert.True(menu.FullscreenOff.activeSelf);
-            menu.Click("Fullscreen");
+            Click("Fullscreen");
             Assert.True(menu.FullscreenOn.activeSelf);
             Assert.False(menu.FullscreenOff.activeSelf);
             menu.Options.SetResolution(0);
@@ -327,30 +334,44 @@ namespace Game.Tests
             Assert.Equal(new[] { 0.5f, 0.5f }, new[] { Audio.MasterVolume, Audio.VoiceVolume });
         }
 
+        /// <summary>The start joins the game and loads Level_0, whose battle ends with its result page shown.</summary>
+        static BattleResultPage EndLevel0(bool won)
+        {
+            Program.Join();
+            SceneManager.LoadScene("Level_0");
+            EngineHost.RunFrame();
+            var result = Object.FindObjectOfType<BattleResultPage>();
+            result.ShowReslut(won);
+            return result;
+        }
+
         [Theory]
-        [InlineData("Again", "Level_1", "", false)]
+        [InlineData("Again", "Level_0", "", false)]
         [InlineData("BackToMap", "Menu", "MapUI", true)]
         [InlineData("BackToMenu", "Menu", "MenuUI", true)]
         public void BattleResultButtonLoadsItsSceneAndOpensPage(string button, string scene, string page, bool storyInput)
         {
-            BattleResultPage result = menu.AddBattleResult("Level_1", "11", 1);
-            menu.Click(button);
+            BattleResultPage result = EndLevel0(false);
+            Assert.False(Clickable("PlayStory"));
+            Click(button);
             EngineHost.RunFrame();
             Assert.False(result);
             Assert.Equal(scene, ActiveScene);
             Assert.Equal(page, menu.OpenPages());
             Assert.Equal(storyInput, StoryInput);
+            Assert.Contains(page == "" ? "state=waiting" : $"scene=Menu pages=[{page}]", Program.Status());
         }
 
         [Theory]
         [InlineData("", 10, 1, null, "MapUI")]
-        [InlineData("21", 20, 2, "21", "TransitionUI")]
+        [InlineData("1", -1, 0, "1", "TransitionUI")]
         [InlineData("End", 38, 5, "41", "TransitionUI")]
         public void PlayStorySavesBossProgressAndPlaysWinStory(string winScript, int progress, int bossProgress, string script, string page)
         {
             Data.Progress = progress;
-            menu.AddBattleResult("Level_" + bossProgress, winScript, bossProgress);
-            menu.Click("PlayStory");
+            EndLevel0(true).Set("Win_ScriptName", winScript).Set("BossProgress", bossProgress);
+            Assert.False(Clickable("Again"));
+            Click("PlayStory");
             EngineHost.RunFrame();
             Assert.Equal("Menu", ActiveScene);
             Assert.True(StoryInput);
