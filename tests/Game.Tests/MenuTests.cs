@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Play;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The menus as the start runs them from typed commands, and the menu entries' pointer effect.
+    /// </summary>
+    public class MenuTests : Fixture
+    {
+        /// <summary>Runs the start on a scene with typed commands; the lines it prints for them (status lines without their time, and notes).</summary>
+        string[] Run(string scene, params string[] commands)
+        {
+            EngineHost.Reset();
+            PlayerPrefs.path = PrefsPath;
+            TextReader input = Console.In;
+            TextWriter output = Console.Out;
+            var printed = new StringWriter();
+            Console.SetIn(new StringReader(string.Join("\n", commands)));
+            Console.SetOut(printed);
+            try
+            {
+                Assert.Equal(0, Program.Main(new[] { scene }));
+            }
+            finally
+            {
+                Console.SetIn(input);
+                Console.SetOut(output);
+            }
+            return printed.ToString().Split('\n').Select(l => l.Trim())
+                .Where(l => l.StartsWith("t=") || l.StartsWith("No ") || l.StartsWith("This start"))
+                .Select(l => Regex.Replace(l, @"^t=\S+ ", "")).ToArray();
+        }
+
+        [Fact]
+        public void StartOnMenuWalksSettingsGalleryMapAndAStory()
+        {
+            Screen.SetResolution(1920, 1080, true);
+            PlayerManager.instance.m_Data.Progress = 1;
+            PlayerManager.instance.Save();
+            string[] lines = Run("Menu",
+                "wait 0.1", "click OptionsButton", "click Fullscreen", "wait 0.1", "click OptionsBack",
+                "click GalleryButton", "click CGMenuButton", "wait 0.1", "click Story0", "click GalleryBack",
+                "click MapButton", "wait 0.1", "click Stage0", "wait 1", "click Stage0", "wait 0.1", "story-end", "story-end",
+                "wait 0.1", "click ToMap", "wait 1", "click Stage0", "wait 0.1");
+            Assert.Equal(new[]
+            {
+                "scene=Menu pages=[MenuUI] progress=1 bossProgress=-1 buttons=[MapButton GalleryButton OptionsButton ExitButton]",
+                "scene=Menu pages=[OptionsUI] screen=1920x1080 windowed progress=1 bossProgress=-1 buttons=[Fullscreen OptionsBack]",
+                "scene=Menu pages=[CGLibraryUI CGMenu] progress=1 bossProgress=-1 buttons=[StoryMenuButton CGMenuButton CharacterSkinButton CharacterInfoButton GalleryBack]",
+                "No button named Story0 can be clicked now.",
+                // The stage's icon takes the pointer once it has faded in.
+                "scene=Menu pages=[MapUI] progress=1 bossProgress=-1 buttons=[]",
+                "No button named Stage0 can be clicked now.",
+                "scene=Menu pages=[MapUI] progress=1 bossProgress=-1 buttons=[Stage0]",
+                "scene=Menu pages=[] script=2 progress=1 bossProgress=-1 buttons=[]",
+                "No script is playing.",
+                "scene=Menu pages=[TransitionUI] progress=2 bossProgress=-1 buttons=[ToMap]",
+                "scene=Menu pages=[MapUI] progress=2 bossProgress=-1 buttons=[Stage0]",
+                // No story is due at stage 0 now: it leads to a stage this start does not build yet.
+                "This start does not build the scene Stage_1 yet; the game stays in Menu.",
+                "scene=Menu pages=[] progress=2 bossProgress=-1 buttons=[]",
+            }, lines);
+        }
+
+        [Fact]
+        public void StartOnMenuQuitsThroughExitButton()
+        {
+            string[] lines = Run("Menu", "click ExitButton", "wait 1");
+            Assert.Empty(lines);
+        }
+
+        [Fact]
+        public void MenuEntryShowsArrowsAndLabelOnPointerNudgesThemOnClickAndHidesThemWhenLeft()
+        {
+            Program.Join();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+            EngineHost.RunFrame();
+            Naninovel.UI.PageManager.instance.OpenNaninovelPage("MenuUI");
+            MenuButton entry = NaninovelUI.Current.MenuButtons[2];
+            var right = (Image)entry.Get("R_Arrow");
+            var left = (Image)entry.Get("L_Arrow");
+            var label = (Text)entry.Get("text_S");
+            float anchor = ((Transform)entry.Get("R_OriginalPos")).position.x;
+            Assert.Equal(new[] { 0f, 0f, 0f }, new[] { right.color.a, left.color.a, label.color.a });
+
+            Assert.True(Clicks.Click("OptionsButton"));
+            EngineHost.RunSeconds(0.1f);
+            Assert.InRange(right.color.a, 0.1f, 0.9f);
+            EngineHost.RunSeconds(0.2f);
+            Assert.Equal(new[] { 1f, 1f, 1f }, new[] { right.color.a, left.color.a, label.color.a });
+            Assert.Equal(anchor - 0.25f, right.transform.position.x, 3);
+            Assert.Equal(-anchor + 0.25f, left.transform.position.x, 3);
+
+            Assert.True(Clicks.Click("OptionsBack"));
+            EngineHost.RunSeconds(0.3f);
+            Assert.Equal(new[] { 0f, 0f, 0f }, new[] { right.color.a, left.color.a, label.color.a });
+            Assert.Equal(anchor, right.transform.position.x, 3);
+            Assert.True(Clicks.Find("OptionsButton") != null);
+        }
+    }
+}
