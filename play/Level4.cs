@@ -8,8 +8,7 @@ namespace Play
     /// </summary>
     public class Level4 : BossLevel
     {
-        /// <summary>The fireballs' own layer, which meets the floor they burst on.</summary>
-        const int FireBallLayer = 11;
+        const int FireBallLayer = 11; // meets the floor the fireballs burst on
 
         public Cthugha Boss;
         public Sickle Sickle;
@@ -25,26 +24,23 @@ namespace Play
             return level;
         }
 
-        /// <summary>A fireball with its burst and the four flames each way it spreads along the floor; the objects wait inactive.</summary>
-        Fireball FireBall(string name)
+        /// <summary>A fireball with its burst and four flames each way along the floor, all waiting inactive.</summary>
+        static Fireball FireBall(string name)
         {
             GameObject ball = Scene.Root(name, 0, 0, FireBallLayer);
             var hits = new[] { new List<FireBallHitObject>(), new List<FireBallHitObject>() };
             for (int i = 0; i < 8; i++)
             {
-                GameObject flame = Scene.Root(name + "_Hit_" + i, 0, -3.5f, Scene.EnemyAttack);
+                GameObject flame = Scene.Root(name + "_Hit", 0, -3.5f, Scene.EnemyAttack);
                 Scene.AttackArea(flame, 5, Scene.Player, 0.8f, 1f);
                 hits[i % 2].Add(flame.Add<FireBallHitObject>().Set("Life", 0.4f));
             }
             GameObject area = Scene.Child(ball, "AttackArea", 0, 0, Scene.EnemyAttack), boom = Scene.Child(ball, "Boom");
             boom.SetActive(false);
             Scene.AttackArea(area, 10, Scene.Player, 0.6f, 0.6f);
-            return ball.Add<Fireball>()
-                .Set("AttackArea", area).Set("Speed", 6f).Set("Life", 5f)
-                .Set("Box2D", Scene.Box(ball, 0.6f, 0.6f, true))
-                .Set("Boom", boom).Set("Anim", Scene.Child(ball, "Anim"))
-                .Set("R_Hit_Obj", hits[0]).Set("L_Hit_Obj", hits[1])
-                .Set("targetLayer", (LayerMask)(1 << Scene.Ground));
+            return ball.Add<Fireball>().Set("AttackArea", area).Set("Speed", 6f).Set("Life", 5f)
+                .Set("Box2D", Scene.Box(ball, 0.6f, 0.6f, true)).Set("Boom", boom).Set("Anim", Scene.Child(ball, "Anim"))
+                .Set("R_Hit_Obj", hits[0]).Set("L_Hit_Obj", hits[1]).Set("targetLayer", (LayerMask)(1 << Scene.Ground));
         }
 
         void BuildBoss()
@@ -54,29 +50,22 @@ namespace Play
             var rb = cthugha.Add<Rigidbody2D>();
             rb.gravityScale = 2;
             Scene.Box(cthugha, 2, 3, false);
-            GameObject launcher = Scene.Child(cthugha, "Launcher", -1f, 0.8f);
             GameObject center = Scene.Root("CenterPos", 87, 1.5f);
             GameObject headA = Scene.Root("DargonHeadPos_A", 78, 2), headB = Scene.Root("DargonHeadPos_B", 100, 2);
             roots.AddRange(new[] { center, headA, headB });
-            FireBall_R = FireBall("FireBall_R");
-            FireBall_B = FireBall("FireBall_B");
 
-            // The sickle it throws; its clip plays its sound.
+            // The sickle it throws, whose clip plays its sound, and the pool of big fireballs a dragon head breathes.
             GameObject sickle = Scene.Root("Sickle", 0, 0, Scene.EnemyAttack);
             Scene.AttackArea(sickle, 10, Scene.Player, 1f, 1f);
             var sickleClip = new RuntimeAnimatorController();
             sickleClip.AddEvent(null, null, 0f, "SickleSE");
             sickle.Add<Animator>().runtimeAnimatorController = sickleClip;
             Sickle = sickle.Add<Sickle>();
-
-            // The big fireballs a dragon head breathes, from their pool.
-            GameObject bigPrefab = Scene.Root("BigFireBall", 0, 0, Scene.EnemyAttack);
-            GameObject bigArea = Scene.Child(bigPrefab, "AttackArea");
+            GameObject big = Scene.Root("BigFireBall", 0, 0, Scene.EnemyAttack), bigArea = Scene.Child(big, "AttackArea");
             Scene.AttackArea(bigArea, 5, Scene.Player, 0.8f, 0.8f);
-            bigPrefab.Add<BigFireBall>().Set("AttackArea", bigArea).Set("Speed", 8f).Set("Life", 3f);
-            GameObject bigPool = Scene.Root("BigFireBallPool");
-            bigPool.Add<BigFireBallPool>().Set("Prefab", bigPrefab.GetComponent<BigFireBall>());
-            roots.Add(bigPool);
+            GameObject pool = Scene.Root("BigFireBallPool");
+            pool.Add<BigFireBallPool>().Set("Prefab", big.Add<BigFireBall>().Set("AttackArea", bigArea).Set("Speed", 8f).Set("Life", 3f));
+            roots.Add(pool);
 
             // A dragon head waits hidden at each of its positions.
             foreach (GameObject pos in new[] { headA, headB })
@@ -85,7 +74,7 @@ namespace Play
                 head.SetActive(false);
                 var fire = Scene.Child(head, "BreathingFire").Add<BreathingFire>().Set("Target", Player.transform);
                 Heads.Add(head.Add<DargonHead>().Set("breathingFire", fire));
-                fire.Set("dargonHead", Heads[Heads.Count - 1]);
+                fire.Set("dargonHead", head.GetComponent<DargonHead>());
             }
 
             GameObject bodyObject = Scene.Child(cthugha, "Body");
@@ -96,16 +85,14 @@ namespace Play
             Scene.AttackArea(attackArea, 15, Scene.Player, 3f, 3f);
             attackArea.SetActive(false);
 
-            Boss = cthugha.Add<Cthugha>();
+            Cthugha boss = Boss = cthugha.Add<Cthugha>();
             var check = cthugha.GetComponent<PhysicsCheck>();
             check.bottomOffset = new Vector2(0, -1.5f);
             check.checkRaduis = 0.2f;
             check.groundLayer = 1 << Scene.Ground;
             var events = bodyObject.Add<CthughaAnimation>()
-                .Set("cthugha", Boss).Set("AttackArea", attackArea).Set("dargonHeads", Heads).Set("sickle", Sickle);
-            Sickle.Set("cthugha", Boss);
+                .Set("cthugha", boss).Set("AttackArea", attackArea).Set("dargonHeads", Heads).Set("sickle", Sickle.Set("cthugha", boss));
 
-            Cthugha boss = Boss;
             boss.rb2D = rb;
             boss.m_Render = renderer;
             boss.Anim = animator;
@@ -117,17 +104,13 @@ namespace Play
             boss.hurtForce = 0;
             boss.faceDir = -1;
             boss.attackLayer = 1 << Scene.Player;
-            boss.Set("Launcher", launcher.transform)
-                .Set("CenterPos", center.transform)
-                .Set("DargonHeadPos_A", headA.transform)
-                .Set("DargonHeadPos_B", headB.transform)
-                .Set("FireBall_R", FireBall_R)
-                .Set("FireBall_B", FireBall_B)
+            boss.Set("Launcher", Scene.Child(cthugha, "Launcher", -1f, 0.8f).transform).Set("CenterPos", center.transform)
+                .Set("DargonHeadPos_A", headA.transform).Set("DargonHeadPos_B", headB.transform)
+                .Set("FireBall_R", FireBall_R = FireBall("FireBall_R")).Set("FireBall_B", FireBall_B = FireBall("FireBall_B"))
                 .Set("AttackArea", attackArea);
 
-            // What Cthugha's clips do. The attack clip by mode: 0 and 1 throw the sickle (its return ends
-            // the action), 2 jumps at the player and strikes on landing, 3 and 4 shoot the red or blue
-            // fireball. Moving ends its action; the skill shows a dragon head.
+            // What Cthugha's clips do. By attack mode: 0 and 1 throw the sickle (its return ends the action),
+            // 2 jumps at the player and strikes on landing, 3 and 4 shoot a fireball. The skill shows a head.
             var clips = new RuntimeAnimatorController();
             void Attack(int mode, float time, System.Action action) =>
                 clips.AddEvent("IsAttack", true, time, a => { if (a.GetInteger("AttackMode") == mode) action(); });
@@ -135,8 +118,7 @@ namespace Play
             Attack(1, 0.5f, events.ShootSickle_B);
             Attack(2, 0.3f, events.JumpToPlayer);
             Attack(2, 1.3f, events.ShowAttackArea);
-            // The floor's friction stops the landed body; the physics stand-in has none.
-            Attack(2, 1.35f, rb.Sleep);
+            Attack(2, 1.35f, rb.Sleep); // the floor's friction stops the landed body; the physics stand-in has none
             Attack(2, 1.5f, events.HideAttackArea);
             Attack(2, 1.8f, events.ActionOver);
             Attack(3, 0.5f, events.ShootFireBall);
