@@ -21,6 +21,7 @@ namespace Play
             ["Level_0"] = () => Level0.Build().Status,
             ["Menu"] = () => NaninovelUI.Backdrop("Menu"),
             ["Map"] = () => NaninovelUI.Backdrop("Map"),
+            ["Level_4"] = () => Level4.Build().Status,
         };
 
         const string Commands = "press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, wait SECONDS, quit";
