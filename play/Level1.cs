@@ -21,14 +21,13 @@ namespace Play
             return level;
         }
 
-        /// <summary>An enemy's body: a kinematic body, a renderer and an animator whose clips fire the given events.</summary>
+        /// <summary>An enemy with a kinematic body, a renderer and an animator playing the given clips.</summary>
         static T Unit<T>(GameObject go, int health, RuntimeAnimatorController clips) where T : EnemyUnit
         {
             var unit = go.Add<T>();
             unit.rb2D = go.Add<Rigidbody2D>();
             unit.rb2D.isKinematic = true;
             unit.m_Render = go.Add<SpriteRenderer>();
-            unit.m_Render.sprite = new Sprite(go.name);
             unit.Anim = go.Add<Animator>();
             unit.Anim.runtimeAnimatorController = clips;
             unit.physicsCheck = go.GetComponent<PhysicsCheck>();
@@ -38,7 +37,7 @@ namespace Play
             return unit;
         }
 
-        /// <summary>An attack area under the object, hidden until a clip shows it through AnimationStateListen.</summary>
+        /// <summary>A hidden attack area that the clips show through AnimationStateListen.</summary>
         static void ListenedArea(GameObject go, int damage, float width, float height, float x = 0)
         {
             GameObject area = Scene.Child(go, "AttackArea", x, 0, Scene.EnemyAttack);
@@ -65,7 +64,7 @@ namespace Play
             clips.AddEvent("IsDead", true, 1.5f, "DeadOver");
             GameObject cthulhu = Scene.Root("Cthulhu", 92, -2, Scene.Enemy);
             Scene.Box(cthulhu, 3, 4, true);
-            Boss = Unit<Cthulhu>(cthulhu, 400, clips);
+            Boss = Unit<Cthulhu>(cthulhu, 1200, clips);
             Boss.invulnerabilityDuration = 0.25f;
             Boss.faceDir = -1;
             cthulhu.Add<CthulhuAniamtion>();
@@ -75,7 +74,7 @@ namespace Play
 
             // The wave rises from under the floor, and the tentacles come up out of it.
             Wave = Scene.Root("Wave", 85, -5);
-            Wave.Add<SpriteRenderer>().sprite = new Sprite("Wave");
+            Wave.Add<SpriteRenderer>();
             Tentacles = Scene.Root("Tentacles");
             var tentacleClips = new RuntimeAnimatorController();
             var finish = new AnimationFinish();
@@ -112,13 +111,13 @@ namespace Play
             pillarClips.AddEvent("IsDead", true, 0f, "Hide");
             GameObject pillar = Scene.Root("Pillar", 0, 0, Scene.Enemy);
             Scene.Box(pillar, 1, 4, true);
-            Unit<Pillar>(pillar, 10, pillarClips).Set("targetLayer", (LayerMask)(1 << Scene.Player));
+            Unit<Pillar>(pillar, 10, pillarClips);
             ListenedArea(pillar, 10, 1, 4);
             Scene.Child(pools, "PillarPool").Add<PillarPool>().Set("Prefab", pillar.GetComponent<Pillar>());
 
             GameObject bubble = Scene.Root("Bubble", 0, 0, Scene.EnemyAttack);
             Scene.Box(bubble, 1, 1, true);
-            bubble.Add<SpriteRenderer>().sprite = new Sprite("Bubble");
+            bubble.Add<SpriteRenderer>();
             bubble.Add<Bubble>().Set("m_Enemy", Boss).Set("Speed", 4f).Set("Damage", 10).Set("Anim", bubble.Add<Animator>())
                 .Set("wallLayer", (LayerMask)(1 << Scene.Ground)).Set("targetLayer", (LayerMask)(1 << Scene.Player)).checkRaduis = 0.5f;
             Scene.Child(pools, "BubblePool").Add<BubblePool>().Set("Prefab", bubble.GetComponent<Bubble>());

@@ -52,7 +52,7 @@ namespace Game.Tests
         [Fact]
         public void FishDiveAtThePlayerAndRaiseAPillarThatHurtsAndBreaks()
         {
-            Assert.Contains("boss x=92.00 y=-2.00 hp=400/400 state=waiting", status());
+            Assert.Contains("boss x=92.00 y=-2.00 hp=1200/1200 state=waiting", status());
             level.Player.maxHealth = level.Player.currentHealth = 100000;
             StartBattle();
             // Fish come out of the launcher, then dive from x -7..14 only: the player meets them there.
