@@ -22,6 +22,7 @@ namespace Play
             ["Menu"] = () => NaninovelUI.Backdrop("Menu"),
             ["Map"] = () => NaninovelUI.Backdrop("Map"),
             ["Level_4"] = () => Level4.Build().Status,
+            ["Level_1"] = () => Level1.Build().Status,
         };
 
         const string Commands = "press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, wait SECONDS, quit";
