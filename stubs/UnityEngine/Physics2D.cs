@@ -15,6 +15,7 @@ namespace UnityEngine
 
     public class PhysicsMaterial2D : Object
     {
+        public float friction = 0.4f;
     }
 
     public class Rigidbody2D : Component
@@ -24,6 +25,8 @@ namespace UnityEngine
         public float gravityScale = 1;
         public Vector2 velocity;
         internal Vector2 force;
+        /// <summary>With a material, the body loses sideways speed to friction where it stands; without one it slides freely.</summary>
+        public PhysicsMaterial2D sharedMaterial;
 
         public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
 
@@ -183,13 +186,13 @@ namespace UnityEngine
                 }
                 rb.force = Vector2.zero;
                 rb.position += rb.velocity * dt;
-                if (!rb.isKinematic) Resolve(rb);
+                if (!rb.isKinematic) Resolve(rb, dt);
             }
             SendTriggers();
         }
 
         /// <summary>Pushes a body out of the solid colliders it overlaps, along the shallower axis, and stops it on that axis.</summary>
-        static void Resolve(Rigidbody2D rb)
+        static void Resolve(Rigidbody2D rb, float dt)
         {
             var own = rb.gameObject.GetComponents<Collider2D>().Where(c => Live(c) && !c.isTrigger).ToArray();
             foreach (var mine in own)
@@ -208,6 +211,8 @@ namespace UnityEngine
                     {
                         rb.position += new Vector2(0, dy);
                         if (v.y * dy < 0) v.y = 0;
+                        float slow = dy > 0 && rb.sharedMaterial != null ? rb.sharedMaterial.friction * -gravity.y * rb.gravityScale * dt : 0;
+                        v.x = Math.Abs(v.x) <= slow ? 0 : v.x - Math.Sign(v.x) * slow;
                     }
                     else
                     {
