@@ -13,7 +13,6 @@ namespace Play
         public Ithaqua Boss;
         public List<IthaquaClone> Clones = new List<IthaquaClone>();
         public Snowball Snowball;
-        public Transform CenterPos;
 
         readonly PhysicsMaterial2D snow = new PhysicsMaterial2D { name = "Snow", friction = 1 };
 
@@ -33,12 +32,22 @@ namespace Play
             return base.Status() + (clones.Any() ? " clones x=" + string.Join(",", clones) : "");
         }
 
-        /// <summary>An event of one attack's clip: the attack state plays the clip of the mode set before it.</summary>
+        /// <summary>An event of one attack's clip (the attack state plays the clip of the mode set before it).</summary>
         static void OnMode(RuntimeAnimatorController clips, int mode, float time, Action<Animator> action) =>
             clips.AddEvent("IsAttack", true, time, a => { if (a.GetInteger("AttackMode") == mode) action(a); });
 
-        /// <summary>Ithaqua or a clone: a body with renderer, animator and attack area, a trail and a physics check.</summary>
-        T Unit<T>(GameObject root, int health, int damage, out GameObject attackArea) where T : EnemyUnit
+        /// <summary>As above, sending the named events to the animator's object, as a clip does.</summary>
+        static void OnMode(RuntimeAnimatorController clips, int mode, float time, params string[] events) =>
+            OnMode(clips, mode, time, a =>
+            {
+                foreach (string e in events)
+                {
+                    foreach (var b in a.gameObject.GetComponents<MonoBehaviour>()) b.GetType().GetMethod(e)?.Invoke(b, null);
+                }
+            });
+
+        /// <summary>Ithaqua or a clone: a body with renderer, animator, clip events and attack area, a trail and a physics check.</summary>
+        T Unit<T, TRelay>(GameObject root, int health, int damage, RuntimeAnimatorController clips) where T : EnemyUnit where TRelay : MonoBehaviour
         {
             var rb = root.Add<Rigidbody2D>();
             rb.gravityScale = 2.5f;
@@ -47,9 +56,9 @@ namespace Play
             Scene.Box(root, 1.2f, 3, false);
             GameObject body = Scene.Child(root, "Body");
             var renderer = body.Add<SpriteRenderer>();
-            renderer.sprite = new Sprite(root.name);
             var animator = body.Add<Animator>();
-            attackArea = Scene.Child(body, "AttackArea", 0, 0, Scene.EnemyAttack);
+            animator.runtimeAnimatorController = clips;
+            GameObject attackArea = Scene.Child(body, "AttackArea", 0, 0, Scene.EnemyAttack);
             Scene.AttackArea(attackArea, damage, Scene.Player, 2.5f, 3f, -1f);
             attackArea.SetActive(false);
             var trail = root.Add<TrailRenderer>();
@@ -69,8 +78,9 @@ namespace Play
             unit.invulnerabilityDuration = 0.25f;
             unit.hurtForce = 0;
             unit.rushForce = 8;
-            unit.faceDir = -1;
             unit.attackLayer = 1 << Scene.Player;
+            body.Add<TRelay>().Set("ithaqua", unit).Set("AttackArea", attackArea);
+            body.Add<AnimationStateListen>().Set("AttackArea", attackArea);
             return unit.Set("trailRenderer", trail).Set("AttackArea", attackArea);
         }
 
@@ -89,7 +99,6 @@ namespace Play
             GameObject arrowPool = Scene.Root("ArrowPool");
             arrowPool.Add<ArrowPool>().Set("Prefab", arrowPrefab.GetComponent<Arrow>());
             GameObject center = Scene.Root("CenterPos", 88, 0.5f);
-            CenterPos = center.transform;
             roots.AddRange(new[] { arrowPool, center });
             var spawnPoints = new List<Transform>();
             foreach (float x in new[] { 74f, 78f, 96f, 100f, 72f, 76f, 80f, 94f, 97f, 100f })
@@ -101,71 +110,57 @@ namespace Play
 
             // The snowball hangs above the arena out of reach and is summoned when a weak spell ends.
             GameObject snowball = Scene.Root("Snowball", 80, 1.5f, Scene.Enemy);
-            snowball.Add<SpriteRenderer>().sprite = new Sprite("Snowball");
             Snowball = snowball.Add<Snowball>();
             Snowball.Anim = snowball.Add<Animator>();
             Snowball.isEnable = true;
 
             GameObject ithaqua = Scene.Root("Ithaqua", 92, -2.5f, Scene.Enemy);
             GameObject launcher = Scene.Child(ithaqua, "Launcher", 0, -0.5f);
-            Boss = Unit<Ithaqua>(ithaqua, 400, 15, out GameObject attackArea);
-            GameObject body = Boss.Anim.gameObject;
-            var relay = body.Add<IthaquaAnimation>().Set("ithaqua", Boss).Set("AttackArea", attackArea);
-            body.Add<AnimationStateListen>().Set("AttackArea", attackArea);
+            var clips = new RuntimeAnimatorController();
+            Boss = Unit<Ithaqua, IthaquaAnimation>(ithaqua, 400, 15, clips);
 
             // Its clones wait outside the scene's active objects until the skill spawns them.
             var cloneClips = new RuntimeAnimatorController();
             for (int i = 0; i < 6; i++)
             {
                 GameObject cloneObject = Scene.Root("IthaquaClone_" + i, 0, 0, Scene.Enemy);
-                IthaquaClone clone = Unit<IthaquaClone>(cloneObject, 20, 10, out GameObject cloneArea);
-                clone.Set("ithaqua", Boss);
+                IthaquaClone clone = Unit<IthaquaClone, IthaquaCloneAnimation>(cloneObject, 20, 10, cloneClips).Set("ithaqua", Boss);
                 clone.target = Player;
-                clone.Anim.runtimeAnimatorController = cloneClips;
-                clone.Anim.gameObject.Add<IthaquaCloneAnimation>().Set("ithaqua", clone).Set("AttackArea", cloneArea);
-                clone.Anim.gameObject.Add<AnimationStateListen>().Set("AttackArea", cloneArea);
                 Clones.Add(clone);
             }
             Boss.Set("Launcher", launcher.transform)
                 .Set("Summon_Obj", snowball)
                 .Set("IthaquaClones", Clones)
-                .Set("CenterPos", CenterPos)
+                .Set("CenterPos", center.transform)
                 .Set("SpwanPos_List", spawnPoints);
 
             // What a clone's clips do: a slash lunges with the area out, a thrust runs until it ends
             // itself; the death clip ends the move, then the body goes.
-            IthaquaCloneAnimation CloneRelay(Animator a) => a.GetComponent<IthaquaCloneAnimation>();
-            OnMode(cloneClips, 0, 0.4f, a => CloneRelay(a).Rush());
-            OnMode(cloneClips, 0, 0.7f, a => CloneRelay(a).HideAttackArea());
-            OnMode(cloneClips, 0, 1.0f, a => CloneRelay(a).ActionOver());
-            OnMode(cloneClips, 1, 0.5f, a => CloneRelay(a).Thrust());
+            OnMode(cloneClips, 0, 0.4f, "Rush");
+            OnMode(cloneClips, 0, 0.7f, "HideAttackArea");
+            OnMode(cloneClips, 0, 1.0f, "ActionOver");
+            OnMode(cloneClips, 1, 0.5f, "Thrust");
             cloneClips.AddEvent("IsDead", true, 0.5f, "ActionOver");
             cloneClips.AddEvent("IsDead", true, 1.0f, "DeadOver");
 
-            // What Ithaqua's clips do. Five slashes, each a lunge, the last one standing; a thrust that
+            // What Ithaqua's clips do: five slashes, each a lunge, the last one standing; a thrust that
             // ends itself; a jump onto the player ending in a slash; a dodge back before the shot. The
-            // other clips end the move as they leave (AnimationFinish); the death clip ends with the body gone.
+            // others end the move as they leave (AnimationFinish); the death clip ends with the body gone.
             var finish = new AnimationFinish();
-            var clips = new RuntimeAnimatorController();
-            var slashSE = new Action[] { relay.AttackSE_A_0, relay.AttackSE_A_1, relay.AttackSE_A_2, relay.AttackSE_A_3, relay.AttackSE_A_4 };
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 5; i++) OnMode(clips, 0, 0.3f + 0.3f * i, "AttackSE_A_" + i, "Rush");
+            OnMode(clips, 0, 1.9f, "AttackSE_A_5", "ShowAttackArea");
+            OnMode(clips, 0, 2.1f, "HideAttackArea");
+            OnMode(clips, 1, 0.3f, "AttackSE_B_0");
+            OnMode(clips, 1, 0.5f, "Thrust");
+            OnMode(clips, 2, 0.3f, "AttackSE_C_0", "JumpToTargetPosition");
+            OnMode(clips, 2, 1.7f, "ShowAttackArea");
+            OnMode(clips, 2, 1.9f, "HideAttackArea");
+            OnMode(clips, 3, 0.2f, "Dodge");
+            foreach (var (mode, end) in new[] { (0, 2.4f), (2, 2.2f), (3, 1.2f) })
             {
-                Action se = slashSE[i];
-                OnMode(clips, 0, 0.3f + 0.3f * i, a => { se(); relay.Rush(); });
+                OnMode(clips, mode, end, a => finish.OnStateExit(a, default, 0));
             }
-            OnMode(clips, 0, 1.9f, a => { relay.AttackSE_A_5(); relay.ShowAttackArea(); });
-            OnMode(clips, 0, 2.1f, a => relay.HideAttackArea());
-            OnMode(clips, 0, 2.4f, a => finish.OnStateExit(a, default, 0));
-            OnMode(clips, 1, 0.3f, a => relay.AttackSE_B_0());
-            OnMode(clips, 1, 0.5f, a => relay.Thrust());
-            OnMode(clips, 2, 0.3f, a => { relay.AttackSE_C_0(); relay.JumpToTargetPosition(); });
-            OnMode(clips, 2, 1.7f, a => relay.ShowAttackArea());
-            OnMode(clips, 2, 1.9f, a => relay.HideAttackArea());
-            OnMode(clips, 2, 2.2f, a => finish.OnStateExit(a, default, 0));
-            OnMode(clips, 3, 0.2f, a => relay.Dodge());
-            OnMode(clips, 3, 1.2f, a => finish.OnStateExit(a, default, 0));
             clips.AddEvent("IsDead", true, 2.0f, "DeadOver");
-            Boss.Anim.runtimeAnimatorController = clips;
             roots.Add(ithaqua);
         }
     }

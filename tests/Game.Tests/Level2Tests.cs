@@ -109,7 +109,7 @@ namespace Game.Tests
             Boss.currentHealth = 200;
             RunUntil(() => Boss.curStateName == "Skill");
             RunUntil(() => LiveClones.Length > 0, 100);
-            Assert.Equal(level.CenterPos.position, Boss.transform.position);
+            Assert.Equal(new Vector3(88, 0.5f, 0), Boss.transform.position);
             Assert.Equal(new[] { 74f, 78f, 96f, 100f }, level.Clones.Take(4).Select(c => c.transform.position.x));
             Assert.Equal(4, LiveClones.Length);
             EngineHost.RunSeconds(2);
