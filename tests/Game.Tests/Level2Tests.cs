@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -16,6 +15,7 @@ namespace Game.Tests
 
         public Level2Tests()
         {
+            // The program's build of the scene hands back the level's status line, whose target is the level.
             level = (Level2)Program.Scenes["Level_2"]().Target;
             EngineHost.RunSeconds(0.6f);
             level.Player.maxHealth = level.Player.currentHealth = 100000;
