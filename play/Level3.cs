@@ -21,10 +21,10 @@ namespace Play
             return level;
         }
 
-        /// <summary>A unit on the enemy layer: a 1 by 1 body, with its sprite and animator on a Body child or on itself.</summary>
-        static T Unit<T>(GameObject go, bool onBody, int health, RuntimeAnimatorController clips) where T : EnemyUnit
+        /// <summary>A unit on the enemy layer: a solid body of the height (1 wide, 2 if taller), its sprite and animator on a Body child or on itself.</summary>
+        static T Unit<T>(GameObject go, float height, bool onBody, int health, RuntimeAnimatorController clips) where T : EnemyUnit
         {
-            Scene.Box(go, 1, 1, false);
+            Scene.Box(go, height < 2 ? 1 : 2, height, false);
             GameObject body = onBody ? Scene.Child(go, "Body") : go;
             var renderer = body.Add<SpriteRenderer>();
             renderer.sprite = new Sprite(go.name);
@@ -35,11 +35,11 @@ namespace Play
             unit.Anim = body.Add<Animator>();
             unit.Anim.runtimeAnimatorController = clips;
             unit.physicsCheck = go.GetComponent<PhysicsCheck>();
-            unit.physicsCheck.bottomOffset = new Vector2(0, -0.5f);
-            unit.physicsCheck.checkRaduis = 0.1f;
+            unit.physicsCheck.bottomOffset = new Vector2(0, -height / 2);
+            unit.physicsCheck.checkRaduis = 0.2f;
             unit.physicsCheck.groundLayer = 1 << Scene.Ground;
             unit.maxHealth = unit.currentHealth = health;
-            unit.invulnerabilityDuration = 0.2f;
+            unit.invulnerabilityDuration = 0.25f;
             unit.curSpeed = 150;
             unit.attackLayer = 1 << Scene.Player;
             return unit;
@@ -51,7 +51,7 @@ namespace Play
         {
             clips.AddEvent(null, null, 0f, "SpwanSE");
             clips.AddEvent("IsDead", true, 0.5f, "DeadOver");
-            T unit = Unit<T>(Scene.Root(name, 0, 0, Scene.Enemy), true, 20, clips);
+            T unit = Unit<T>(Scene.Root(name, 0, 0, Scene.Enemy), 1, true, 20, clips);
             GameObject area = Scene.Child(unit.Anim.gameObject, "AttackArea", 0, 0, Scene.EnemyAttack);
             Scene.AttackArea(area, 5, Scene.Player, 1, 1);
             unit.Set("AttackArea", area);
@@ -63,34 +63,16 @@ namespace Play
         void BuildBoss()
         {
             GameObject shub = Scene.Root("ShubNiggurath", 90, -2.5f, Scene.Enemy);
-            Scene.Box(shub, 2, 3, false);
             GameObject launcher = Scene.Child(shub, "Launcher", 0, 1);
-            GameObject body = Scene.Child(shub, "Body");
-            var renderer = body.Add<SpriteRenderer>();
-            renderer.sprite = new Sprite("ShubNiggurath");
             // What its clips do: the teleport ends its action.
             var clips = new RuntimeAnimatorController();
             clips.AddEvent("IsTransfer", true, 0.5f, "ActionOver");
-            var animator = body.Add<Animator>();
-            animator.runtimeAnimatorController = clips;
-            Boss = shub.Add<ShubNiggurath>();
-            body.Add<ShubNiggurathAnimation>().Set("shubNiggurath", Boss);
-            ShubNiggurath boss = Boss;
-            boss.rb2D = shub.Add<Rigidbody2D>();
-            boss.rb2D.gravityScale = 3;
-            boss.m_Render = renderer;
-            boss.Anim = animator;
-            boss.physicsCheck = shub.GetComponent<PhysicsCheck>();
-            boss.physicsCheck.bottomOffset = new Vector2(0, -1.5f);
-            boss.physicsCheck.checkRaduis = 0.2f;
-            boss.physicsCheck.groundLayer = 1 << Scene.Ground;
-            boss.maxHealth = boss.currentHealth = 300;
-            boss.invulnerabilityDuration = 0.25f;
+            ShubNiggurath boss = Boss = Unit<ShubNiggurath>(shub, 3, true, 300, clips);
+            boss.Anim.gameObject.Add<ShubNiggurathAnimation>().Set("shubNiggurath", boss);
             // Untouchable until a tower is broken.
             boss.isInvulnerable = true;
             boss.hurtForce = 0;
             boss.faceDir = -1;
-            boss.attackLayer = 1 << Scene.Player;
 
             // Two towers of five platforms, one at each side; each platform's death clip drops the tower, then ends.
             foreach (float x in new[] { 96f, 78f })
@@ -106,7 +88,7 @@ namespace Play
                     platformClips.AddEvent("IsDead", true, 0.1f, "TerrainHitMove");
                     platformClips.AddEvent("IsDead", true, 0.3f, "ActionOver");
                     // The events go to the platform itself, so its animator sits on it.
-                    BreastPlatform platform = Unit<BreastPlatform>(Scene.Child(towerObject, "BreastPlatform_" + i, 0, i), false, 30, platformClips);
+                    BreastPlatform platform = Unit<BreastPlatform>(Scene.Child(towerObject, "BreastPlatform_" + i, 0, i), 1, false, 30, platformClips);
                     platform.rb2D.isKinematic = true;
                     platform.hurtForce = 0;
                     platforms.Add(platform.Set("breastTower", tower));
