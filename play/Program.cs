@@ -24,6 +24,7 @@ namespace Play
             ["Level_4"] = () => Level4.Build().Status,
             ["Level_1"] = () => Level1.Build().Status,
             ["Level_2"] = () => Level2.Build().Status,
+            ["Level_3"] = () => Level3.Build().Status,
         };
 
         const string Commands = "press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, wait SECONDS, quit";
