@@ -8,7 +8,8 @@ namespace Play
     /// </summary>
     public static class Managers
     {
-        public static GameObject Build()
+        /// <summary>The group; in the first scene (init false) its Init waits for the intro's end, and Naninovel starts itself as the application loads.</summary>
+        public static GameObject Build(bool init = true)
         {
             GameObject root = Scene.Root("ManagerGroup");
             root.Add<ManagerGroup>();
@@ -18,7 +19,8 @@ namespace Play
             root.Add<AVGManager>();
             root.Add<PageManager>();
             root.SetActive(true);
-            ManagerGroup.instance.Init();
+            if (init) ManagerGroup.instance.Init();
+            else Naninovel.Engine.InitializeAsync();
             NaninovelUI.Build();
             return root;
         }

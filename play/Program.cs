@@ -11,7 +11,7 @@ namespace Play
 {
     /// <summary>
     /// The start: builds the manager group and a stage as their scenes hold them, then runs frames
-    /// from typed commands: press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, wait SECONDS, quit.
+    /// from typed commands: press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, video-end, wait SECONDS, quit.
     /// </summary>
     public static class Program
     {
@@ -22,9 +22,11 @@ namespace Play
             ["Menu"] = () => NaninovelUI.Backdrop("Menu"),
             ["Map"] = () => NaninovelUI.Backdrop("Map"),
             ["Level_4"] = () => Level4.Build().Status,
+            ["Intro"] = IntroScene.Build,
+            ["StageTest"] = IntroScene.BuildStageTest,
         };
 
-        const string Commands = "press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, wait SECONDS, quit";
+        const string Commands = "press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, video-end, wait SECONDS, quit";
 
         /// <summary>The loaded scene's status line.</summary>
         public static Func<string> Status;
@@ -43,14 +45,15 @@ namespace Play
 
         public static int Main(string[] args)
         {
-            string stage = args.Length > 0 ? args[0] : "Level_0";
+            string stage = args.Length > 0 ? args[0] : "Intro";
             string prefs = Environment.GetEnvironmentVariable("ZALVETOR_PREFS");
             if (!string.IsNullOrEmpty(prefs)) PlayerPrefs.path = prefs;
 
             bool quit = false;
             Application.quitting += () => quit = true;
             Join();
-            Managers.Build();
+            // The first scene holds the manager group; a start anywhere else stands in for the intro having run.
+            if (stage != "Intro") Managers.Build();
             EngineHost.RunFrame();
             if (!Scenes.ContainsKey(stage))
             {
@@ -96,6 +99,11 @@ namespace Play
                         var player = (ScriptPlayerService)Engine.GetService<IScriptPlayer>();
                         if (player.PlayedScript == null) Console.WriteLine("No script is playing.");
                         else player.Stop();
+                        break;
+                    case "video-end":
+                        var video = UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>();
+                        if (video == null) Console.WriteLine("No clip is playing.");
+                        else video.ReachEnd();
                         break;
                     case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                         EngineHost.RunSeconds(seconds);
