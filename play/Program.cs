@@ -24,6 +24,16 @@ namespace Play
             ["Level_4"] = () => Level4.Build().Status,
         };
 
+        static Program()
+        {
+            // The map's stage buttons load "Stage_" + StageID (1 to 8), and each stage's portal the next one.
+            for (int n = 1; n <= AdventureStage.Count; n++)
+            {
+                int id = n;
+                Scenes["Stage_" + id] = () => AdventureStage.Build(id).Status;
+            }
+        }
+
         const string Commands = "press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, wait SECONDS, quit";
 
         /// <summary>The loaded scene's status line.</summary>

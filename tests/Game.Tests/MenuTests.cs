@@ -63,9 +63,8 @@ namespace Game.Tests
                 "No script is playing.",
                 "scene=Menu pages=[TransitionUI] progress=2 bossProgress=-1 buttons=[ToMap]",
                 "scene=Menu pages=[MapUI] progress=2 bossProgress=-1 buttons=[Stage0]",
-                // No story is due at stage 0 now: it leads to a stage this start does not build yet.
-                "This start does not build the scene Stage_1 yet; the game stays in Menu.",
-                "scene=Menu pages=[] progress=2 bossProgress=-1 buttons=[]",
+                // No story is due at stage 0 now: it leads to the stage, entered at its point 0.
+                "scene=Stage_1 pages=[] progress=2 bossProgress=-1 buttons=[] player x=8.00 y=-1.07",
             }, lines);
         }
 
