@@ -17,6 +17,7 @@ namespace Play
         public static readonly Dictionary<string, Func<Func<string>>> Scenes = new Dictionary<string, Func<Func<string>>>
         {
             ["Level_0"] = () => Level0.Build().Status,
+            ["Level_5"] = () => Level5.Build().Status,
         };
 
         public static int Main(string[] args)

@@ -468,6 +468,7 @@ public class NyarlathotepMask : EnemyUnit
                 break;
             case NPCState.Dead:
                 newState = deadState;
+                GameManager.instance.Win();
                 ZalveTor.AudioManager.instance.PlaySE("Boss_5_battle voice 09");
                 break;
             case NPCState.Idle:
