@@ -1,11 +1,12 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Play
 {
     /// <summary>
-    /// The objects of the Level_5 scene: Nyarlathotep, its mask form that takes its place at half
-    /// health, and their attacks, with their fields as the scene sets them.
+    /// The objects of the Level_5 scene: Nyarlathotep, the mask form that takes its place at half health,
+    /// and their attacks, with their fields as the scene sets them.
     /// </summary>
     public class Level5 : BossLevel
     {
@@ -36,132 +37,100 @@ namespace Play
         void BuildBoss()
         {
             Boss = Unit<Nyarlathotep>("Nyarlathotep", 90, -2.5f, 3, 300, out GameObject body);
-            GameObject launcher = Scene.Child(Boss.gameObject, "Launcher", -1.5f, -1.5f);
-            Boss.Launcher = launcher.transform;
+            Boss.Launcher = Scene.Child(Boss.gameObject, "Launcher", -1.5f, -1.5f).transform;
 
-            // Lightning struck down from above that then runs along the floor; the light wave; the balls it drops in flight.
-            GameObject floorGroup = Scene.Root("Floor_LightningGroup");
+            // Lightning struck from above that runs along the floor, the light wave, and the balls it drops in flight.
             var bolts = new List<Floor_Lightning>();
-            var boltClips = new RuntimeAnimatorController();
-            boltClips.AddEvent(null, null, 0f, "IdleSE");
-            for (int i = 0; i < 4; i++)
+            GameObject boltGroup = Group("Floor_LightningGroup", 4, 5, 1, 2.4f, -2f, (bolt, area) =>
             {
-                GameObject bolt = Shot(floorGroup, "Floor_Lightning", 10, 1, 3.2f, -1.6f, out GameObject area);
-                bolt.Add<Animator>().runtimeAnimatorController = boltClips;
                 bolt.Add<FloorLightningAnimtion>();
+                Clips(bolt).AddEvent(null, null, 0f, "IdleSE");
                 bolts.Add(bolt.Add<Floor_Lightning>().Set("Speed", 6f).Set("Life", 5f).Set("AttackArea", area));
-            }
-            floorGroup.Add<Floor_LightningGroup>().Set("nyarlathotep", Boss).Set("Floor_Lightnings", bolts);
-
-            GameObject wave = Shot(null, "LightWave", 15, 1.5f, 2, 1, out GameObject waveArea);
-            var waveClips = new RuntimeAnimatorController();
-            waveClips.AddEvent(null, null, 0.5f, "ShootSE");
-            wave.Add<Animator>().runtimeAnimatorController = waveClips;
-            wave.Add<LightWaveAnimation>();
-            var lightWave = wave.Add<LightWave>().Set("nyarlathotep", Boss).Set("Speed", 8f).Set("Life", 3f).Set("SpwanTime", 0.5f).Set("AttackArea", waveArea);
-
-            GameObject ballGroup = Scene.Root("Air_LightningBallGroup");
+            });
             var balls = new List<Air_LightningBall>();
-            for (int i = 0; i < 9; i++)
-            {
-                GameObject ball = Shot(ballGroup, "Air_LightningBall", 10, 0.6f, 0.6f, 0, out GameObject area);
-                balls.Add(ball.Add<Air_LightningBall>().Set("Speed", 8f).Set("Life", 2f).Set("AttackArea", area));
-            }
-            var ballShooter = ballGroup.Add<Air_LightningBallGroup>().Set("nyarlathotep", Boss).Set("Air_LightningBalls", balls);
+            GameObject ballGroup = Group("Air_LightningBallGroup", 9, 5, 0.6f, 0.6f, 0, (ball, area) =>
+                balls.Add(ball.Add<Air_LightningBall>().Set("Speed", 8f).Set("Life", 2f).Set("AttackArea", area)));
+            GameObject wave = Shot(null, "LightWave", 10, 1.5f, 2, 1, out GameObject waveArea);
+            wave.Add<LightWaveAnimation>();
+            Clips(wave).AddEvent(null, null, 0.5f, "ShootSE");
+            Boss.Set("Floor_Lightning", boltGroup.Add<Floor_LightningGroup>().Set("nyarlathotep", Boss).Set("Floor_Lightnings", bolts))
+                .Set("Air_LightningBalls", ballGroup.Add<Air_LightningBallGroup>().Set("nyarlathotep", Boss).Set("Air_LightningBalls", balls))
+                .Set("Light_Wave", wave.Add<LightWave>().Set("nyarlathotep", Boss).Set("Speed", 8f).Set("Life", 3f).Set("SpwanTime", 0.5f).Set("AttackArea", waveArea))
+                .Set("A_Pos", Pos("A_Pos", 78, 0.5f)).Set("B_Pos", Pos("B_Pos", 98, 0.5f)).Set("CenterPos", Pos("CenterPos", 88, 0.5f));
+            roots.AddRange(new[] { boltGroup, ballGroup, Boss.gameObject });
 
-            GameObject aPos = Scene.Root("A_Pos", 78, 0.5f), bPos = Scene.Root("B_Pos", 98, 0.5f), center = Scene.Root("CenterPos", 88, 0.5f);
-            Boss.Set("Floor_Lightning", floorGroup.GetComponent<Floor_LightningGroup>()).Set("Light_Wave", lightWave).Set("Air_LightningBalls", ballShooter)
-                .Set("A_Pos", aPos.transform).Set("B_Pos", bPos.transform).Set("CenterPos", center.transform);
-            roots.AddRange(new[] { floorGroup, ballGroup, aPos, bPos, center, Boss.gameObject });
-
-            // What its clips do: each attack clip fires its shot, the flight drops balls, and the mask clip ends in the second form.
+            // What its clips do: each attack fires its shot, the flight drops balls, the mask clip ends in the second form.
             var anim = body.Add<NyarlathotepAnimation>().Set("nyarlathotep", Boss).Set("nyarlathotepMask", Mask);
-            var clips = new RuntimeAnimatorController();
-            clips.AddEvent("IsAttack", true, 0.6f, a => { if (a.GetInteger("AttackMode") == 0) anim.ShootFloorLightning(); else if (a.GetInteger("AttackMode") == 2) anim.ShootLightWave(); });
-            clips.AddEvent("IsAttack", true, 2.5f, a => { if (a.GetInteger("AttackMode") == 2) anim.ShootLightWaveOver(); });
-            foreach (float t in new[] { 1f, 2f, 3f })
-            {
-                clips.AddEvent("IsAttack", true, t, a => { if (a.GetInteger("AttackMode") == 1) { anim.ShootAirLightningBallSE(); anim.ShootAirLightningBall(); } });
-            }
+            RuntimeAnimatorController clips = Clips(body);
+            clips.AddEvent("IsAttack", true, 0.6f, a => { if (Mode(a) == 0) anim.ShootFloorLightning(); else if (Mode(a) == 2) anim.ShootLightWave(); });
+            clips.AddEvent("IsAttack", true, 2.5f, a => { if (Mode(a) == 2) anim.ShootLightWaveOver(); });
+            for (int t = 1; t <= 3; t++) clips.AddEvent("IsAttack", true, t, a => { if (Mode(a) == 1) { anim.ShootAirLightningBallSE(); anim.ShootAirLightningBall(); } });
             clips.AddEvent("IsMask", true, 0f, "ChangeToMaskSE");
             clips.AddEvent("IsMask", true, 2f, "TransformOver");
-            Boss.Anim.runtimeAnimatorController = clips;
         }
 
         void BuildMask()
         {
-            // Inactive until the first form's transformation ends; its state machine is switched on in the scene.
+            // Inactive until the first form's transformation ends; the scene leaves its state machine on.
             Mask = Unit<NyarlathotepMask>("NyarlathotepMask", 90, -2.5f, 3, 300, out GameObject body);
             Mask.isEnable = true;
-            GameObject aPos = Scene.Root("Mask_A_Pos", 74, -2.5f), bPos = Scene.Root("Mask_B_Pos", 98, -2.5f), center = Scene.Root("Mask_CenterPos", 86, 1.5f);
-            roots.AddRange(new[] { aPos, bPos, center });
 
-            // Glass floors to stand on, and a lightning-ball enemy floating beside each, in jumping reach.
-            var glassClips = new RuntimeAnimatorController();
-            glassClips.AddEvent("IsDead", true, 0.5f, "Hide");
-            var orbClips = new RuntimeAnimatorController();
-            orbClips.AddEvent(null, null, 0f, "IdleSE");
-            orbClips.AddEvent("IsDead", true, 0f, "DeadSE");
-            orbClips.AddEvent("IsDead", true, 1f, "DeadOver");
-            foreach (float x in new[] { 74f, 80f, 92f, 98f })
+            // Glass floors to stand on, each with a lightning-ball enemy floating nearer the middle, in jumping reach.
+            foreach (float x in new[] { 72f, 80f, 92f, 100f })
             {
                 GameObject glass = Scene.Root("GlassFloor", x, -1, Scene.Ground);
                 Scene.Box(glass, 3, 0.5f, false);
                 GameObject glassBody = Scene.Child(glass, "Body");
-                var glassAnimator = glassBody.Add<Animator>();
-                glassAnimator.runtimeAnimatorController = glassClips;
-                glassBody.Add<GlassFloorAnimation>().Set("Obj", glass).Set("Anim", glassAnimator);
-                GlassFloors.Add(glass.Add<GlassFloor>().Set("Anim", glassAnimator));
+                Clips(glassBody).AddEvent("IsDead", true, 0.5f, "Hide");
+                glassBody.Add<GlassFloorAnimation>().Set("Obj", glass).Set("Anim", glassBody.GetComponent<Animator>());
+                GlassFloors.Add(glass.Add<GlassFloor>().Set("Anim", glassBody.GetComponent<Animator>()));
 
-                var orb = Unit<LightningBallEnemy>("LightningBallEnemy", x - 3, 1, 1, 20, out GameObject orbBody);
+                var orb = Unit<LightningBallEnemy>("LightningBallEnemy", x < 86 ? x + 4 : x - 4, 1, 1, 20, out GameObject orbBody).Set("nyarlathotepMask", Mask);
                 orb.rb2D.isKinematic = true;
-                orb.Set("nyarlathotepMask", Mask).Anim.runtimeAnimatorController = orbClips;
                 orbBody.Add<LightningBallEnemyAnimation>();
                 orbBody.Add<AnimationStateListen>();
+                orb.Anim.runtimeAnimatorController.AddEvent(null, null, 0f, "IdleSE");
+                orb.Anim.runtimeAnimatorController.AddEvent("IsDead", true, 0f, "DeadSE");
+                orb.Anim.runtimeAnimatorController.AddEvent("IsDead", true, 1f, "DeadOver");
                 Orbs.Add(orb);
             }
             GameObject orbGroup = Scene.Root("LightningBallEnemyGroup");
-            var orbs = orbGroup.Add<LightningBallEnemyGroup>().Set("LightningBallEnemys", Orbs).Set("Timer", 30f);
-
-            GameObject bullet = Shot(null, "LightningBullet", 8, 0.5f, 0.5f, 0, out GameObject bulletArea);
-            bullet.Add<LightningBullet>().Set("Speed", 5f).Set("Life", 3f).Set("AttackArea", bulletArea);
+            GameObject bullet = Shot(null, "LightningBullet", 5, 0.5f, 0.5f, 0, out GameObject bulletArea);
             GameObject pools = Scene.Root("Level5Pools");
-            Scene.Child(pools, "LightningBulletPool").Add<LightningBulletPool>().Set("Prefab", bullet.GetComponent<LightningBullet>());
+            Scene.Child(pools, "LightningBulletPool").Add<LightningBulletPool>().Set("Prefab", bullet.Add<LightningBullet>().Set("Speed", 5f).Set("Life", 3f).Set("AttackArea", bulletArea));
             Scene.Child(pools, "LightningLaserPointPool").Add<LightningLaserPointPool>().Set("Prefab", LaserPoint());
 
-            // Two pillars that run from the mask along the floor both ways, breaking the glass.
-            GameObject pillarGroup = Scene.Root("LightningPillarGroup", 86, -2.25f);
+            // Two pillars that run from the mask along the floor both ways; the aimed laser starts from the mask.
             var pillars = new List<LightningPillar>();
-            foreach (int dir in new[] { 1, -1 })
+            GameObject pillarGroup = Group("LightningPillarGroup", 2, 10, 1, 3.5f, 0, (pillar, area) =>
             {
-                GameObject pillar = Shot(pillarGroup, "LightningPillar", 15, 1, 3.5f, 0, out GameObject area);
                 area.Add<FloorAttack>().Set("targetLayer", (LayerMask)(1 << Scene.Ground));
                 pillars.Add(pillar.Add<LightningPillar>().Set("Speed", 8f).Set("Life", 2.5f).Set("AttackArea", area));
-            }
-            var pillarShooter = pillarGroup.Add<LightningPillarGroup>().Set("LightningPillars", pillars);
-
+            });
+            pillarGroup.transform.position = new Vector3(86, -2.25f, 0);
             GameObject spawnPoint = Scene.Child(Mask.gameObject, "LaserSpawnPoint");
             spawnPoint.SetActive(false);
             GameObject laser = Scene.Root("LightningLaser");
-            var laserShooter = laser.Add<LightningLaser>().Set("nyarlathotepMask", Mask).Set("Player", Player)
-                .Set("SpawnPoint", spawnPoint.transform).Set("LightningLaser_Point", LaserPoint());
             roots.AddRange(new[] { orbGroup, pools, pillarGroup, laser });
 
             GameObject attackArea = Scene.Child(body, "AttackArea", 0, 0, Scene.EnemyAttack);
             Scene.AttackArea(attackArea, 15, Scene.Player, 2, 3);
             attackArea.SetActive(false);
-            Mask.Set("GlassFloors", GlassFloors).Set("LightningPillars", pillarShooter).Set("LightningBallEnemys", orbs).Set("m_LightningLaser", laserShooter)
-                .Set("A_Pos", aPos.transform).Set("B_Pos", bPos.transform).Set("CenterPos", center.transform);
+            Mask.Set("GlassFloors", GlassFloors).Set("LightningPillars", pillarGroup.Add<LightningPillarGroup>().Set("LightningPillars", pillars))
+                .Set("LightningBallEnemys", orbGroup.Add<LightningBallEnemyGroup>().Set("LightningBallEnemys", Orbs).Set("Timer", 30f))
+                .Set("m_LightningLaser", laser.Add<LightningLaser>().Set("nyarlathotepMask", Mask).Set("Player", Player)
+                    .Set("SpawnPoint", spawnPoint.transform).Set("LightningLaser_Point", LaserPoint()))
+                .Set("A_Pos", Pos("Mask_A_Pos", 74, -2.5f)).Set("B_Pos", Pos("Mask_B_Pos", 98, -2.5f)).Set("CenterPos", Pos("Mask_CenterPos", 86, 1.5f));
 
-            // What its clips do: each attack clip fires its attack, the skill sweeps the stage with the body's attack area, the death clip ends with the body gone.
+            // What its clips do: each attack fires its attack, the skill sweeps the stage with the body's attack area, the death clip ends with the body gone.
             var anim = body.Add<Nyarlathotep_MaskAnimation>().Set("nyarlathotepMask", Mask).Set("AttackArea", attackArea);
             body.Add<AnimationStateListen>();
-            var clips = new RuntimeAnimatorController();
-            clips.AddEvent("IsAttack", true, 0f, a => { if (a.GetInteger("AttackMode") == 0) anim.Attack_A_Start_SE(); });
+            RuntimeAnimatorController clips = Clips(body);
+            clips.AddEvent("IsAttack", true, 0f, a => { if (Mode(a) == 0) anim.Attack_A_Start_SE(); });
             clips.AddEvent("IsAttack", true, 0.8f, a =>
             {
-                if (a.GetInteger("AttackMode") == 0) anim.ShootLightningPillar();
-                else if (a.GetInteger("AttackMode") == 1) anim.ShootLightningBallEenemy();
+                if (Mode(a) == 0) anim.ShootLightningPillar();
+                else if (Mode(a) == 1) anim.ShootLightningBallEenemy();
                 else anim.ShootLightningLaser();
             });
             clips.AddEvent("IsSkill", true, 0f, "SkillSE");
@@ -169,21 +138,36 @@ namespace Play
             clips.AddEvent("IsSkill", true, 0.5f, a => anim.ShowAttackArea());
             clips.AddEvent("IsSkill", false, 0f, a => anim.HideAttackArea());
             clips.AddEvent("IsDead", true, 2f, "DeadOver");
-            Mask.Anim.runtimeAnimatorController = clips;
         }
 
-        /// <summary>A unit of the stage (left inactive) with its body and the fields the scene sets on each.</summary>
+        static int Mode(Animator animator) => animator.GetInteger("AttackMode");
+
+        /// <summary>The object's animator (added if missing), with a controller for its clips' events.</summary>
+        static RuntimeAnimatorController Clips(GameObject go)
+        {
+            Animator animator = go.GetComponent<Animator>() ?? go.Add<Animator>();
+            return animator.runtimeAnimatorController = new RuntimeAnimatorController();
+        }
+
+        Transform Pos(string name, float x, float y)
+        {
+            GameObject pos = Scene.Root(name, x, y);
+            roots.Add(pos);
+            return pos.transform;
+        }
+
+        /// <summary>A unit of the stage, left inactive, with its body, its animator and the fields the scene sets on each.</summary>
         static T Unit<T>(string name, float x, float y, float height, int health, out GameObject body) where T : EnemyUnit
         {
             GameObject go = Scene.Root(name, x, y, Scene.Enemy);
-            var rb = go.Add<Rigidbody2D>();
-            rb.gravityScale = 3;
-            Scene.Box(go, System.Math.Min(height, 2), height, false);
+            Scene.Box(go, Math.Min(height, 2), height, false);
             body = Scene.Child(go, "Body");
             T unit = go.Add<T>();
-            unit.rb2D = rb;
+            unit.rb2D = go.Add<Rigidbody2D>();
+            unit.rb2D.gravityScale = 3;
             unit.m_Render = body.Add<SpriteRenderer>();
             unit.Anim = body.Add<Animator>();
+            Clips(body);
             unit.physicsCheck = go.GetComponent<PhysicsCheck>();
             unit.physicsCheck.bottomOffset = new Vector2(0, -height / 2);
             unit.physicsCheck.checkRaduis = 0.2f;
@@ -194,6 +178,17 @@ namespace Play
             unit.faceDir = -1;
             unit.attackLayer = 1 << Scene.Player;
             return unit;
+        }
+
+        /// <summary>A root holding a number of shots.</summary>
+        static GameObject Group(string name, int count, int damage, float width, float height, float y, Action<GameObject, GameObject> shot)
+        {
+            GameObject group = Scene.Root(name);
+            for (int i = 0; i < count; i++)
+            {
+                shot(Shot(group, name.Replace("Group", ""), damage, width, height, y, out GameObject area), area);
+            }
+            return group;
         }
 
         /// <summary>A shot, not in play until fired, with its attack area (off) at height y.</summary>
@@ -207,8 +202,8 @@ namespace Play
             return go;
         }
 
-        /// <summary>One segment of the laser: the aim line (half a unit long, stretched to the hit), the beam on it with its
-        /// attack area in twenty boxes along it, and the marks at both ends.</summary>
+        /// <summary>A laser segment: the aim line (half a unit long, stretched to the hit), the beam on it with its attack
+        /// area in twenty boxes along it, and the marks at both ends.</summary>
         static LightningLaserPoint LaserPoint()
         {
             GameObject point = Scene.Root("LightningLaserPoint", 0, 0, Scene.EnemyAttack);
@@ -216,15 +211,14 @@ namespace Play
             GameObject shootLine = Scene.Child(line, "ShootLine");
             GameObject area = Scene.Child(shootLine, "AttackArea");
             for (int i = 0; i < 20; i++) Scene.Box(area, 0.6f, 0.025f, true, 0, 0.0125f + i * 0.025f);
-            area.Add<Attack>().Set("damage", 15).Set("targetLayer", (LayerMask)(1 << Scene.Player));
+            area.Add<Attack>().Set("damage", 10).Set("targetLayer", (LayerMask)(1 << Scene.Player));
             shootLine.SetActive(false);
-            GameObject shootPos = Scene.Child(point, "ShootPos");
-            shootPos.SetActive(false);
             var segment = point.Add<LightningLaserPoint>().Set("obstacleLayer", (LayerMask)(1 << Scene.Ground)).Set("AttackArea", area);
             segment.Line = line.Add<SpriteRenderer>();
             segment.ShootLine = shootLine;
             segment.TargetPos = Scene.Child(point, "TargetPos").Add<SpriteRenderer>();
-            segment.ShootPos = shootPos;
+            segment.ShootPos = Scene.Child(point, "ShootPos");
+            segment.ShootPos.SetActive(false);
             segment.Max_Index = 2;
             return segment;
         }
