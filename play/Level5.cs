@@ -30,7 +30,8 @@ namespace Play
         /// <summary>The status line names the form that is fighting.</summary>
         public override string Status()
         {
-            if (Mask.gameObject.activeSelf) Fighting = Mask;
+            // The first form leaves the stage only when the mask takes its place.
+            if (!Boss.gameObject.activeSelf) Fighting = Mask;
             return base.Status().Replace(" boss ", $" boss {Fighting.name} ");
         }
 
@@ -89,9 +90,10 @@ namespace Play
                 orb.rb2D.isKinematic = true;
                 orbBody.Add<LightningBallEnemyAnimation>();
                 orbBody.Add<AnimationStateListen>();
-                orb.Anim.runtimeAnimatorController.AddEvent(null, null, 0f, "IdleSE");
-                orb.Anim.runtimeAnimatorController.AddEvent("IsDead", true, 0f, "DeadSE");
-                orb.Anim.runtimeAnimatorController.AddEvent("IsDead", true, 1f, "DeadOver");
+                RuntimeAnimatorController orbClips = Clips(orbBody);
+                orbClips.AddEvent(null, null, 0f, "IdleSE");
+                orbClips.AddEvent("IsDead", true, 0f, "DeadSE");
+                orbClips.AddEvent("IsDead", true, 1f, "DeadOver");
                 Orbs.Add(orb);
             }
             GameObject orbGroup = Scene.Root("LightningBallEnemyGroup");
@@ -167,7 +169,6 @@ namespace Play
             unit.rb2D.gravityScale = 3;
             unit.m_Render = body.Add<SpriteRenderer>();
             unit.Anim = body.Add<Animator>();
-            Clips(body);
             unit.physicsCheck = go.GetComponent<PhysicsCheck>();
             unit.physicsCheck.bottomOffset = new Vector2(0, -height / 2);
             unit.physicsCheck.checkRaduis = 0.2f;
@@ -175,7 +176,6 @@ namespace Play
             unit.maxHealth = unit.currentHealth = health;
             unit.invulnerabilityDuration = 0.25f;
             unit.hurtForce = 0;
-            unit.faceDir = -1;
             unit.attackLayer = 1 << Scene.Player;
             return unit;
         }
