@@ -27,6 +27,7 @@ namespace Play
             ["Level_3"] = () => Level3.Build().Status,
             ["Intro"] = IntroScene.Build,
             ["StageTest"] = IntroScene.BuildStageTest,
+            ["Level_5"] = () => Level5.Build().Status,
         };
 
         static Program()
