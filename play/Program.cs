@@ -18,15 +18,15 @@ namespace Play
         /// <summary>The scenes this start builds, by name, each when the game loads it; a build hands back the scene's status line.</summary>
         public static readonly Dictionary<string, Func<Func<string>>> Scenes = new Dictionary<string, Func<Func<string>>>
         {
-            ["Level_0"] = () => Level0.Build().Status,
+            ["Intro"] = IntroScene.Build,
+            ["StageTest"] = IntroScene.BuildStageTest,
             ["Menu"] = () => NaninovelUI.Backdrop("Menu"),
             ["Map"] = () => NaninovelUI.Backdrop("Map"),
-            ["Level_4"] = () => Level4.Build().Status,
+            ["Level_0"] = () => Level0.Build().Status,
             ["Level_1"] = () => Level1.Build().Status,
             ["Level_2"] = () => Level2.Build().Status,
             ["Level_3"] = () => Level3.Build().Status,
-            ["Intro"] = IntroScene.Build,
-            ["StageTest"] = IntroScene.BuildStageTest,
+            ["Level_4"] = () => Level4.Build().Status,
             ["Level_5"] = () => Level5.Build().Status,
         };
 
