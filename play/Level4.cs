@@ -94,6 +94,7 @@ namespace Play
                 .Set("cthugha", boss).Set("AttackArea", attackArea).Set("dargonHeads", Heads).Set("sickle", Sickle.Set("cthugha", boss));
 
             boss.rb2D = rb;
+            rb.sharedMaterial = new PhysicsMaterial2D { name = "Floor", friction = 1 };
             boss.m_Render = renderer;
             boss.Anim = animator;
             boss.physicsCheck = check;
@@ -118,7 +119,6 @@ namespace Play
             Attack(1, 0.5f, events.ShootSickle_B);
             Attack(2, 0.3f, events.JumpToPlayer);
             Attack(2, 1.3f, events.ShowAttackArea);
-            Attack(2, 1.35f, rb.Sleep); // the floor's friction stops the landed body; the physics stand-in has none
             Attack(2, 1.5f, events.HideAttackArea);
             Attack(2, 1.8f, events.ActionOver);
             Attack(3, 0.5f, events.ShootFireBall);
