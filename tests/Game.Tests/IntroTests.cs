@@ -16,30 +16,6 @@ namespace Game.Tests
     /// </summary>
     public class IntroTests : Fixture
     {
-        /// <summary>Runs the start (on its default scene when none is given) with typed commands; the status lines without their time, and notes.</summary>
-        string[] Run(string scene, params string[] commands)
-        {
-            EngineHost.Reset();
-            PlayerPrefs.path = PrefsPath;
-            TextReader input = Console.In;
-            TextWriter output = Console.Out;
-            var printed = new StringWriter();
-            Console.SetIn(new StringReader(string.Join("\n", commands)));
-            Console.SetOut(printed);
-            try
-            {
-                Assert.Equal(0, Program.Main(scene == null ? new string[0] : new[] { scene }));
-            }
-            finally
-            {
-                Console.SetIn(input);
-                Console.SetOut(output);
-            }
-            return printed.ToString().Split('\n').Select(l => l.Trim())
-                .Where(l => l.StartsWith("t=") || l.StartsWith("No ") || l.StartsWith("This start"))
-                .Select(l => Regex.Replace(l, @"^t=\S+ ", "")).ToArray();
-        }
-
         [Fact]
         public void FirstStartPicksALanguagePlaysItsClipAndReachesTheMenuAfterIt()
         {

@@ -10,36 +10,10 @@ namespace Game.Tests
     /// <summary>
     /// Hydra's stage, built by the start as the program joins it, played through the keyboard.
     /// </summary>
-    public class Level0Tests : Fixture
+    public class Level0Tests : BossFixture<Level0>
     {
-        readonly Level0 level;
-
-        public Level0Tests()
+        public Level0Tests() : base("Level_0")
         {
-            level = Level0.Build();
-            // The stage mask fades in and hands the input over.
-            EngineHost.RunSeconds(0.6f);
-        }
-
-        Vector3 PlayerPos => level.Player.transform.position;
-
-        void WalkTo(float x)
-        {
-            for (int i = 0; i < 1000 && Mathf.Abs(PlayerPos.x - x) > 0.2f; i++)
-            {
-                string key = PlayerPos.x < x ? "d" : "a";
-                Keyboard.current.Press(key);
-                EngineHost.RunFrame();
-                Keyboard.current.Release(key);
-            }
-            EngineHost.RunFrame();
-        }
-
-        /// <summary>Walks past the intro's first point and waits until the boss starts.</summary>
-        void StartBattle()
-        {
-            WalkTo(61);
-            for (int i = 0; i < 1000 && !level.Boss.isEnable; i++) EngineHost.RunFrame();
         }
 
         /// <summary>Steps up to the boss's left and strikes, again until a blow lands (the boss's shots and trap get in the way).</summary>
@@ -54,8 +28,6 @@ namespace Game.Tests
                 EngineHost.RunSeconds(0.4f);
             }
         }
-
-        static T[] Active<T>() where T : Component => Object.FindObjectsOfType<T>();
 
         [Fact]
         public void WalkingPastTheFirstPointPlaysTheBattleIntro()

@@ -9,45 +9,11 @@ namespace Game.Tests
     /// <summary>
     /// Cthulhu's stage, built by the start as the program joins it, played through the keyboard.
     /// </summary>
-    public class Level1Tests : Fixture
+    public class Level1Tests : BossFixture<Level1>
     {
-        readonly System.Func<string> status;
-        readonly Level1 level;
-
-        public Level1Tests()
+        public Level1Tests() : base("Level_1")
         {
-            status = Program.Scenes["Level_1"]();
-            level = (Level1)status.Target;
-            EngineHost.RunSeconds(0.6f);
         }
-
-        Vector3 PlayerPos => level.Player.transform.position;
-
-        void WalkTo(float x)
-        {
-            for (int i = 0; i < 3000 && Mathf.Abs(PlayerPos.x - x) > 0.2f; i++)
-            {
-                string key = PlayerPos.x < x ? "d" : "a";
-                Keyboard.current.Press(key);
-                EngineHost.RunFrame();
-                Keyboard.current.Release(key);
-            }
-            EngineHost.RunFrame();
-        }
-
-        void StartBattle()
-        {
-            WalkTo(61);
-            for (int i = 0; i < 1000 && !level.Boss.isEnable; i++) EngineHost.RunFrame();
-        }
-
-        void RunUntil(System.Func<bool> done, int frames = 3000)
-        {
-            for (int i = 0; i < frames && !done(); i++) EngineHost.RunFrame();
-            Assert.True(done());
-        }
-
-        static T[] Active<T>() where T : Component => Object.FindObjectsOfType<T>();
 
         [Fact]
         public void FishDiveAtThePlayerAndRaiseAPillarThatHurtsAndBreaks()

@@ -9,49 +9,15 @@ namespace Game.Tests
     /// <summary>
     /// Ithaqua's stage, built by the start as the program joins it, played through the keyboard.
     /// </summary>
-    public class Level2Tests : Fixture
+    public class Level2Tests : BossFixture<Level2>
     {
-        readonly Level2 level;
-
-        public Level2Tests()
+        public Level2Tests() : base("Level_2")
         {
-            // The program's build of the scene hands back the level's status line, whose target is the level.
-            level = (Level2)Program.Scenes["Level_2"]().Target;
-            EngineHost.RunSeconds(0.6f);
             level.Player.maxHealth = level.Player.currentHealth = 100000;
         }
 
         Ithaqua Boss => level.Boss;
-        Vector3 PlayerPos => level.Player.transform.position;
-        static T[] Active<T>() where T : Component => Object.FindObjectsOfType<T>();
         IthaquaClone[] LiveClones => level.Clones.Where(c => c.gameObject.activeSelf && !c.isDead).ToArray();
-
-        void WalkTo(float x)
-        {
-            for (int i = 0; i < 1000 && Mathf.Abs(PlayerPos.x - x) > 0.2f; i++)
-            {
-                string key = PlayerPos.x < x ? "d" : "a";
-                Keyboard.current.Press(key);
-                EngineHost.RunFrame();
-                Keyboard.current.Release(key);
-            }
-            EngineHost.RunFrame();
-        }
-
-        void RunUntil(System.Func<bool> done, int frames = 3000)
-        {
-            for (int i = 0; i < frames && !done(); i++) EngineHost.RunFrame();
-            Assert.True(done());
-        }
-
-        /// <summary>Walks past the intro's first point and waits until the boss starts; the intro leaves the player at x 71.</summary>
-        void StartBattle()
-        {
-            Keyboard.current.Press("d");
-            RunUntil(() => (bool)level.Intro.Get("IsPlayed"));
-            Keyboard.current.Release("d");
-            RunUntil(() => Boss.isEnable);
-        }
 
         /// <summary>Steps up to the unit's left and strikes, again until a blow lands.</summary>
         void Strike(EnemyUnit unit)

@@ -10,43 +10,13 @@ namespace Game.Tests
     /// <summary>
     /// ShubNiggurath's stage, built by the start as the program joins it, played through the keyboard.
     /// </summary>
-    public class Level3Tests : Fixture
+    public class Level3Tests : BossFixture<Level3>
     {
-        readonly Level3 level;
-
-        public Level3Tests()
+        public Level3Tests() : base("Level_3")
         {
-            level = Level3.Build();
-            EngineHost.RunSeconds(0.6f);
             // The fights below are about the boss's rules, not the player's health.
             level.Player.maxHealth = level.Player.currentHealth = 100000;
             Tap("3");
-        }
-
-        Vector3 PlayerPos => level.Player.transform.position;
-
-        void WalkTo(float x)
-        {
-            for (int i = 0; i < 1000 && Mathf.Abs(PlayerPos.x - x) > 0.2f; i++)
-            {
-                string key = PlayerPos.x < x ? "d" : "a";
-                Keyboard.current.Press(key);
-                EngineHost.RunFrame();
-                Keyboard.current.Release(key);
-            }
-            EngineHost.RunFrame();
-        }
-
-        void RunUntil(System.Func<bool> done, int frames = 2000)
-        {
-            for (int i = 0; i < frames && !done(); i++) EngineHost.RunFrame();
-            Assert.True(done());
-        }
-
-        void StartBattle()
-        {
-            WalkTo(61);
-            RunUntil(() => level.Boss.isEnable);
         }
 
         /// <summary>Steps up to the unit's left, faces it and strikes once.</summary>

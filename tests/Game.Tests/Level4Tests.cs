@@ -9,40 +9,14 @@ namespace Game.Tests
     /// <summary>
     /// Cthugha's stage, built by the start as the program joins it, played through the keyboard.
     /// </summary>
-    public class Level4Tests : Fixture
+    public class Level4Tests : BossFixture<Level4>
     {
-        readonly Level4 level;
-
-        public Level4Tests()
+        public Level4Tests() : base("Level_4")
         {
-            level = (Level4)Program.Scenes["Level_4"]().Target;
             level.Player.maxHealth = level.Player.currentHealth = 100000;
-            EngineHost.RunSeconds(0.6f);
         }
 
-        Vector3 PlayerPos => level.Player.transform.position;
         Cthugha Boss => level.Boss;
-
-        void WalkTo(float x)
-        {
-            for (int i = 0; i < 1000 && Mathf.Abs(PlayerPos.x - x) > 0.2f; i++)
-            {
-                Tap(PlayerPos.x < x ? "d" : "a");
-            }
-            EngineHost.RunFrame();
-        }
-
-        void StartBattle()
-        {
-            WalkTo(61);
-            for (int i = 0; i < 1000 && !Boss.isEnable; i++) EngineHost.RunFrame();
-        }
-
-        void RunUntil(System.Func<bool> done, int frames = 1500)
-        {
-            for (int i = 0; i < frames && !done(); i++) EngineHost.RunFrame();
-            Assert.True(done());
-        }
 
         [Fact]
         public void CthughaThrowsItsSickleStraightAndArcedAndJumpsOnThePlayer()

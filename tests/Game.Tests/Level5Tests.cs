@@ -10,34 +10,15 @@ namespace Game.Tests
     /// <summary>
     /// Nyarlathotep's stage, built by the start as the program joins it, played through the keyboard.
     /// </summary>
-    public class Level5Tests : Fixture
+    public class Level5Tests : BossFixture<Level5>
     {
-        readonly Level5 level;
-
-        public Level5Tests()
+        public Level5Tests() : base("Level_5")
         {
-            level = (Level5)Program.Scenes["Level_5"]().Target;
-            EngineHost.RunSeconds(0.6f);
             level.Player.maxHealth = level.Player.currentHealth = 100000;
         }
 
-        Vector3 PlayerPos => level.Player.transform.position;
-
-        static T[] Active<T>() where T : Component => Object.FindObjectsOfType<T>();
-
-        static void RunUntil(System.Func<bool> done, int frames = 3000)
-        {
-            for (int i = 0; i < frames && !done(); i++) EngineHost.RunFrame();
-        }
-
-        void WalkTo(float x)
-        {
-            for (int i = 0; i < 1000 && Mathf.Abs(PlayerPos.x - x) > 0.2f; i++) Tap(PlayerPos.x < x ? "d" : "a");
-            EngineHost.RunFrame();
-        }
-
         /// <summary>Walks into the battle intro and waits until the boss starts.</summary>
-        void StartBattle()
+        new void StartBattle()
         {
             Keyboard.current.Press("d");
             RunUntil(() => (bool)level.Intro.Get("IsPlayed"));

@@ -14,30 +14,6 @@ namespace Game.Tests
     /// </summary>
     public class MenuTests : Fixture
     {
-        /// <summary>Runs the start on a scene with typed commands; the lines it prints for them (status lines without their time, and notes).</summary>
-        string[] Run(string scene, params string[] commands)
-        {
-            EngineHost.Reset();
-            PlayerPrefs.path = PrefsPath;
-            TextReader input = Console.In;
-            TextWriter output = Console.Out;
-            var printed = new StringWriter();
-            Console.SetIn(new StringReader(string.Join("\n", commands)));
-            Console.SetOut(printed);
-            try
-            {
-                Assert.Equal(0, Program.Main(new[] { scene }));
-            }
-            finally
-            {
-                Console.SetIn(input);
-                Console.SetOut(output);
-            }
-            return printed.ToString().Split('\n').Select(l => l.Trim())
-                .Where(l => l.StartsWith("t=") || l.StartsWith("No ") || l.StartsWith("This start"))
-                .Select(l => Regex.Replace(l, @"^t=\S+ ", "")).ToArray();
-        }
-
         [Fact]
         public void StartOnMenuWalksSettingsGalleryMapAndAStory()
         {

@@ -32,12 +32,6 @@ namespace Game.Tests
             stage = (AdventureStage)Program.Status.Target;
         }
 
-        void WalkTo(float x)
-        {
-            for (int i = 0; i < 1000 && Mathf.Abs(PlayerPos.x - x) > 0.2f; i++) Tap(PlayerPos.x < x ? "d" : "a");
-            EngineHost.RunFrame();
-        }
-
         [Fact]
         public void EnteringAStageHidesThePlacementShowsTheTitleAndStartsTheMusicOnce()
         {
