@@ -117,6 +117,28 @@ namespace Play
             BuildPlayer();
         }
 
+        /// <summary>An enemy on the enemy layer: a solid box of the height (1 wide, 2 if taller), a body that falls and
+        /// checks the ground under it, and its sprite and animator on the object given (a Body child or itself).</summary>
+        protected static T Enemy<T>(GameObject go, GameObject body, float height, int health) where T : EnemyUnit
+        {
+            Scene.Box(go, height < 2 ? 1 : 2, height, false);
+            var renderer = body.Add<SpriteRenderer>();
+            renderer.sprite = new Sprite(go.name);
+            T unit = go.Add<T>();
+            unit.rb2D = go.Add<Rigidbody2D>();
+            unit.rb2D.gravityScale = 3;
+            unit.m_Render = renderer;
+            unit.Anim = body.Add<Animator>();
+            unit.physicsCheck = go.GetComponent<PhysicsCheck>();
+            unit.physicsCheck.bottomOffset = new Vector2(0, -height / 2);
+            unit.physicsCheck.checkRaduis = 0.2f;
+            unit.physicsCheck.groundLayer = 1 << Scene.Ground;
+            unit.maxHealth = unit.currentHealth = health;
+            unit.invulnerabilityDuration = 0.25f;
+            unit.attackLayer = 1 << Scene.Player;
+            return unit;
+        }
+
         /// <summary>The battle intro, which starts the boss when the player passes x 60; then the scene wakes.</summary>
         protected void Finish(string stageName, EnemyUnit boss)
         {

@@ -21,27 +21,12 @@ namespace Play
             return level;
         }
 
-        /// <summary>A unit on the enemy layer: a solid body of the height (1 wide, 2 if taller), its sprite and animator on a Body child or on itself.</summary>
+        /// <summary>A unit with its sprite and animator on a Body child or on itself.</summary>
         static T Unit<T>(GameObject go, float height, bool onBody, int health, RuntimeAnimatorController clips) where T : EnemyUnit
         {
-            Scene.Box(go, height < 2 ? 1 : 2, height, false);
-            GameObject body = onBody ? Scene.Child(go, "Body") : go;
-            var renderer = body.Add<SpriteRenderer>();
-            renderer.sprite = new Sprite(go.name);
-            T unit = go.Add<T>();
-            unit.rb2D = go.Add<Rigidbody2D>();
-            unit.rb2D.gravityScale = 3;
-            unit.m_Render = renderer;
-            unit.Anim = body.Add<Animator>();
+            T unit = Enemy<T>(go, onBody ? Scene.Child(go, "Body") : go, height, health);
             unit.Anim.runtimeAnimatorController = clips;
-            unit.physicsCheck = go.GetComponent<PhysicsCheck>();
-            unit.physicsCheck.bottomOffset = new Vector2(0, -height / 2);
-            unit.physicsCheck.checkRaduis = 0.2f;
-            unit.physicsCheck.groundLayer = 1 << Scene.Ground;
-            unit.maxHealth = unit.currentHealth = health;
-            unit.invulnerabilityDuration = 0.25f;
             unit.curSpeed = 150;
-            unit.attackLayer = 1 << Scene.Player;
             return unit;
         }
 

@@ -162,21 +162,9 @@ namespace Play
         static T Unit<T>(string name, float x, float y, float height, int health, out GameObject body) where T : EnemyUnit
         {
             GameObject go = Scene.Root(name, x, y, Scene.Enemy);
-            Scene.Box(go, Math.Min(height, 2), height, false);
             body = Scene.Child(go, "Body");
-            T unit = go.Add<T>();
-            unit.rb2D = go.Add<Rigidbody2D>();
-            unit.rb2D.gravityScale = 3;
-            unit.m_Render = body.Add<SpriteRenderer>();
-            unit.Anim = body.Add<Animator>();
-            unit.physicsCheck = go.GetComponent<PhysicsCheck>();
-            unit.physicsCheck.bottomOffset = new Vector2(0, -height / 2);
-            unit.physicsCheck.checkRaduis = 0.2f;
-            unit.physicsCheck.groundLayer = 1 << Scene.Ground;
-            unit.maxHealth = unit.currentHealth = health;
-            unit.invulnerabilityDuration = 0.25f;
+            T unit = Enemy<T>(go, body, height, health);
             unit.hurtForce = 0;
-            unit.attackLayer = 1 << Scene.Player;
             return unit;
         }
 
