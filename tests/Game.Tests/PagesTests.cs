@@ -334,11 +334,11 @@ namespace Game.Tests
             Assert.Equal(new[] { 0.5f, 0.5f }, new[] { Audio.MasterVolume, Audio.VoiceVolume });
         }
 
-        /// <summary>The start joins the game and loads Level_0, whose battle ends with its result page shown.</summary>
-        static BattleResultPage EndLevel0(bool won)
+        /// <summary>The start joins the game and loads the level, whose battle ends with its result page shown.</summary>
+        static BattleResultPage EndLevel(bool won, string level = "Level_0")
         {
             Program.Join();
-            SceneManager.LoadScene("Level_0");
+            SceneManager.LoadScene(level);
             EngineHost.RunFrame();
             var result = Object.FindObjectOfType<BattleResultPage>();
             result.ShowReslut(won);
@@ -351,7 +351,7 @@ namespace Game.Tests
         [InlineData("BackToMenu", "Menu", "MenuUI", true)]
         public void BattleResultButtonLoadsItsSceneAndOpensPage(string button, string scene, string page, bool storyInput)
         {
-            BattleResultPage result = EndLevel0(false);
+            BattleResultPage result = EndLevel(false);
             Assert.False(Clickable("PlayStory"));
             Click(button);
             EngineHost.RunFrame();
@@ -363,13 +363,15 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("", 10, 1, null, "MapUI")]
-        [InlineData("1", -1, 0, "1", "TransitionUI")]
-        [InlineData("End", 38, 5, "41", "TransitionUI")]
-        public void PlayStorySavesBossProgressAndPlaysWinStory(string winScript, int progress, int bossProgress, string script, string page)
+        [InlineData("Level_0", "", 10, 1, null, "MapUI")]
+        [InlineData("Level_0", "1", -1, 0, "1", "TransitionUI")]
+        [InlineData("Level_5", "End", 38, 5, "41", "TransitionUI")]
+        public void PlayStorySavesBossProgressAndPlaysWinStory(string level, string winScript, int progress, int bossProgress, string script, string page)
         {
             Data.Progress = progress;
-            EndLevel0(true).Set("Win_ScriptName", winScript).Set("BossProgress", bossProgress);
+            BattleResultPage result = EndLevel(true, level);
+            // No level's page has an empty win story: the branch for one is set on Level_0's page.
+            if (winScript == "") result.Set("Win_ScriptName", winScript).Set("BossProgress", bossProgress);
             Assert.False(Clickable("Again"));
             Click("PlayStory");
             EngineHost.RunFrame();
