@@ -1,7 +1,5 @@
-using System.Linq;
 using Play;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
 namespace Game.Tests

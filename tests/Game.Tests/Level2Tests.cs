@@ -1,7 +1,6 @@
 using System.Linq;
 using Play;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
 namespace Game.Tests

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Play;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
 namespace Game.Tests

@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
 using Play;
 using UnityEngine;
 using UnityEngine.UI;

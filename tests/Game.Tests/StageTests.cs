@@ -2,7 +2,6 @@ using System.IO;
 using Naninovel;
 using Play;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
