@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -160,6 +161,13 @@ namespace Play
 
             SceneManager.SetActiveSceneName(stageName);
             foreach (var root in roots) root.SetActive(true);
+        }
+
+        /// <summary>A part of the line: where the units that are out stand, or nothing while none is.</summary>
+        protected static string Out(string label, IEnumerable<EnemyUnit> units)
+        {
+            var xs = units.Where(u => u.gameObject.activeSelf && !u.isDead).Select(u => u.transform.position.x.ToString("F2"));
+            return xs.Any() ? $" {label} x={string.Join(",", xs)}" : "";
         }
 
         /// <summary>One line: the player's position and health, the boss's position, health and state, and the result once shown.</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace Play
@@ -28,8 +27,7 @@ namespace Play
         /// <summary>Level_0's line, with where the clones that are out stand.</summary>
         public override string Status()
         {
-            var clones = Clones.Where(c => c.gameObject.activeSelf && !c.isDead).Select(c => c.transform.position.x.ToString("F2"));
-            return base.Status() + (clones.Any() ? " clones x=" + string.Join(",", clones) : "");
+            return base.Status() + Out("clones", Clones);
         }
 
         /// <summary>An event of one attack's clip (the attack state plays the clip of the mode set before it).</summary>

@@ -27,12 +27,12 @@ namespace Play
             return level;
         }
 
-        /// <summary>The status line names the form that is fighting.</summary>
+        /// <summary>The status line names the form that is fighting, and where the mask's orbs that are out stand.</summary>
         public override string Status()
         {
             // The first form leaves the stage only when the mask takes its place.
             if (!Boss.gameObject.activeSelf) Fighting = Mask;
-            return base.Status().Replace(" boss ", $" boss {Fighting.name} ");
+            return base.Status().Replace(" boss ", $" boss {Fighting.name} ") + Out("orbs", Orbs);
         }
 
         void BuildBoss()
