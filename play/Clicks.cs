@@ -6,8 +6,8 @@ using UnityEngine.UI;
 namespace Play
 {
     /// <summary>
-    /// The pointer's part: buttons as a scene's prefabs hold them, and a player's click on one by its
-    /// object's name. Any scene's builder makes its buttons with Add; a click finds them among those
+    /// The pointer's part: buttons as a scene's prefabs hold them, and a player's click on one, or drag
+    /// or pick of a slider or dropdown, by its object's name. Any scene's builder makes its buttons with Add; a click finds them among those
     /// shown, whichever scene or page made them.
     /// </summary>
     public static class Clicks
@@ -31,11 +31,11 @@ namespace Play
             trigger.Exit.AddListener(exit);
         }
 
-        /// <summary>A player can click a button that is shown, interactable and whose graphic takes the pointer.</summary>
-        public static bool Clickable(Button button)
+        /// <summary>A player can use a button, slider or dropdown that is shown, interactable and whose graphic takes the pointer.</summary>
+        public static bool Clickable(Selectable control)
         {
-            Graphic graphic = button.GetComponent<Graphic>();
-            return button.interactable && button.isActiveAndEnabled && (graphic == null || graphic.raycastTarget);
+            Graphic graphic = control.GetComponent<Graphic>();
+            return control.interactable && control.isActiveAndEnabled && (graphic == null || graphic.raycastTarget);
         }
 
         /// <summary>The buttons a player can click now, in the order their scenes made them.</summary>
@@ -55,6 +55,16 @@ namespace Play
                 button.GetComponent<PointerTrigger>()?.Enter.Invoke();
             }
             button.onClick.Invoke();
+            return true;
+        }
+
+        /// <summary>Drags a slider to the value or picks a dropdown's option by its index; false, and nothing done, when no control of the name can be used now or the value is outside its range.</summary>
+        public static bool Set(string name, float value)
+        {
+            Selectable control = Object.FindObjectsOfType<Selectable>().FirstOrDefault(c => c.name == name && Clickable(c));
+            if (control is Slider slider && value >= slider.minValue && value <= slider.maxValue) slider.value = value;
+            else if (control is Dropdown dropdown && value == (int)value && value >= 0 && value < dropdown.options.Count) dropdown.value = (int)value;
+            else return false;
             return true;
         }
     }

@@ -14,8 +14,9 @@ namespace Play
     /// <summary>
     /// The Naninovel UI that the manager group keeps across scenes: the map with eight stage buttons,
     /// the menu and transition pages, the gallery (story list, story page, CG, skin and character info
-    /// pages) and the settings. Every page starts hidden; the PageManager knows the four top pages by
-    /// name. Each button calls what the page's prefab joins to it, and is clicked by its object's name.
+    /// pages) and the settings with their dropdowns and sliders. Every page starts hidden; the PageManager
+    /// knows the four top pages by name. Each button calls what the page's prefab joins to it, and is
+    /// clicked by its object's name.
     /// </summary>
     public class NaninovelUI
     {
@@ -79,16 +80,21 @@ namespace Play
 
         /// <summary>
         /// The status line of a scene that is not a boss stage: the scene, the pages shown, the script playing,
-        /// the screen while the settings show, Progress and BossProgress, and the buttons a player can click.
+        /// the screen, skip mode and volumes while the settings show, the skin page's labels and its view's
+        /// zoom while they show, Progress and BossProgress, and the buttons a player can click.
         /// A stage's builder may hand back this line with its own parts added.
         /// </summary>
         public static string Status()
         {
             string script = ((ScriptPlayerService)Engine.GetService<IScriptPlayer>()).PlayedScript;
-            string screen = Current.Options.isActiveAndEnabled ? $" screen={Screen.width}x{Screen.height}{(Screen.fullScreen ? " fullscreen" : " windowed")}" : "";
+            var audio = ZalveTor.AudioManager.instance;
+            string screen = Current.Options.isActiveAndEnabled ? $" screen={Screen.width}x{Screen.height}{(Screen.fullScreen ? " fullscreen" : " windowed")}" +
+                $" skip={Engine.GetService<IScriptPlayer>().SkipMode} master={audio.masterVolume:F2} bgm={audio.bgmVolume:F2} sfx={audio.sfxVolume:F2} voice={audio.voiceVolume:F2}" : "";
+            string skin = Current.Skin.isActiveAndEnabled ? $" skin=[{string.Join(" ", Current.SkinLabels.Select(l => l.text))}]" +
+                (Current.SkinView.isActiveAndEnabled ? $" zoom={Current.SkinGroup.localScale.x:F2}" : "") : "";
             PlayerData data = PlayerManager.instance.m_Data;
             return $"t={Time.time:F2} scene={SceneManager.GetActiveScene().name} pages=[{Current.OpenPages()}]" +
-                   $"{(script != null ? " script=" + script : "")}{screen} progress={data.Progress} bossProgress={data.BossProgress} " +
+                   $"{(script != null ? " script=" + script : "")}{screen}{skin} progress={data.Progress} bossProgress={data.BossProgress} " +
                    $"buttons=[{string.Join(" ", Clicks.Now().Select(b => b.name))}]";
         }
 
@@ -249,6 +255,19 @@ namespace Play
             var toggle = go.Add<CustomToggle>().Set("On_Obj", FullscreenOn).Set("Off_Obj", FullscreenOff).Set("optionsUI", Options);
             Clicks.Add(go, toggle.OnClick);
             Options.Set("Fullscreen_Toggle", toggle).Set("Resolution_List", new List<Vector2>(Resolutions));
+            // The dropdowns' and sliders' value-changed events, and the defaults button, call the page as its prefab joins them.
+            Dropdown(page, "Resolution", Resolutions.Select(r => $"{r.x}x{r.y}"), Options.SetResolution);
+            Dropdown(page, "SkipMode", Enum.GetNames(typeof(PlayerSkipMode)), Options.SetSkipMode);
+            Clicks.Add(Scene.Child(page, "Default"), Options.SetToDefault);
+            var volumes = new (string, UnityAction<float>)[]
+            {
+                ("MasterVolume", Options.SetMasterVolume), ("BgmVolume", Options.SetBgmVolume),
+                ("SfxVolume", Options.SetSfxVolume), ("VoiceVolume", Options.SetVoiceVolume),
+            };
+            foreach (var (name, onValueChanged) in volumes)
+            {
+                Scene.Child(page, name).Add<Slider>().onValueChanged.AddListener(onValueChanged);
+            }
             Clicks.Add(Scene.Child(page, "OptionsBack"), () =>
             {
                 page.SetActive(false);
@@ -269,6 +288,13 @@ namespace Play
             go.SetActive(false);
             AllPages.Add(go);
             return go;
+        }
+
+        static void Dropdown(GameObject parent, string name, IEnumerable<string> options, UnityAction<int> onValueChanged)
+        {
+            var dropdown = Scene.Child(parent, name).Add<Dropdown>();
+            dropdown.options = options.Select(o => new Dropdown.OptionData { text = o }).ToList();
+            dropdown.onValueChanged.AddListener(onValueChanged);
         }
 
         static Image Image(GameObject parent, string name) => Scene.Child(parent, name).Add<Image>();

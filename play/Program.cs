@@ -11,7 +11,7 @@ namespace Play
 {
     /// <summary>
     /// The start: builds the manager group and a stage as their scenes hold them, then runs frames
-    /// from typed commands: press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, video-end, wait SECONDS, quit.
+    /// from typed commands: press KEY, release KEY, tap KEY, click NAME, set NAME VALUE, scroll AMOUNT, story-end, video-end, wait SECONDS, quit.
     /// </summary>
     public static class Program
     {
@@ -40,7 +40,7 @@ namespace Play
             }
         }
 
-        const string Commands = "press KEY, release KEY, tap KEY, click NAME, scroll AMOUNT, story-end, video-end, wait SECONDS, quit";
+        const string Commands = "press KEY, release KEY, tap KEY, click NAME, set NAME VALUE, scroll AMOUNT, story-end, video-end, wait SECONDS, quit";
 
         /// <summary>The loaded scene's status line.</summary>
         public static Func<string> Status;
@@ -105,6 +105,9 @@ namespace Play
                         break;
                     case "click" when words.Length == 2:
                         if (!Clicks.Click(words[1])) Console.WriteLine($"No button named {words[1]} can be clicked now.");
+                        break;
+                    case "set" when words.Length == 3 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float value):
+                        if (!Clicks.Set(words[1], value)) Console.WriteLine($"No control named {words[1]} can be set to {words[2]} now.");
                         break;
                     case "scroll" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float amount):
                         Mouse.current.Scroll(new Vector2(0, amount));

@@ -69,6 +69,39 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
+
+    /// <summary>A slider or dropdown: a drag or pick sets its value, and it calls onValueChanged.</summary>
+    public class ValueSelectable<T> : Selectable
+    {
+        public Events.UnityEvent<T> onValueChanged = new Events.UnityEvent<T>();
+        T m_Value;
+
+        public T value
+        {
+            get => m_Value;
+            set
+            {
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class Slider : ValueSelectable<float>
+    {
+        public float minValue;
+        public float maxValue = 1;
+    }
+
+    public class Dropdown : ValueSelectable<int>
+    {
+        public class OptionData
+        {
+            public string text;
+        }
+
+        public List<OptionData> options = new List<OptionData>();
+    }
 }
 
 namespace UnityEngine.SceneManagement

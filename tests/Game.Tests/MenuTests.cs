@@ -24,7 +24,7 @@ namespace Game.Tests
             Assert.Equal(new[]
             {
                 "scene=Menu pages=[MenuUI] progress=1 bossProgress=-1 buttons=[MapButton GalleryButton OptionsButton ExitButton]",
-                "scene=Menu pages=[OptionsUI] screen=1920x1080 windowed progress=1 bossProgress=-1 buttons=[Fullscreen OptionsBack]",
+                "scene=Menu pages=[OptionsUI] screen=1920x1080 windowed skip=ReadOnly master=0.50 bgm=0.50 sfx=0.50 voice=0.50 progress=1 bossProgress=-1 buttons=[Fullscreen Default OptionsBack]",
                 "scene=Menu pages=[CGLibraryUI CGMenu] progress=1 bossProgress=-1 buttons=[StoryMenuButton CGMenuButton CharacterSkinButton CharacterInfoButton GalleryBack]",
                 "No button named Story0 can be clicked now.",
                 // The stage's icon takes the pointer once it has faded in.

@@ -36,6 +36,8 @@ namespace Game.Tests
 
         static void Click(string name) => Assert.True(Clicks.Click(name), name + " cannot be clicked");
 
+        static void Set(string name, float value) => Assert.True(Clicks.Set(name, value), name + " cannot be set");
+
         /// <summary>The next run of the game: nothing left but the preferences, read back from their file.</summary>
         void Relaunch()
         {
@@ -295,15 +297,16 @@ namespace Game.Tests
             Click("Fullscreen");
             Assert.True(menu.FullscreenOn.activeSelf);
             Assert.False(menu.FullscreenOff.activeSelf);
-            menu.Options.SetResolution(0);
+            Set("Resolution", 0);
             Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
-            menu.Options.SetSkipMode((int)PlayerSkipMode.Everything);
+            Set("SkipMode", (int)PlayerSkipMode.Everything);
             Assert.Equal(PlayerSkipMode.Everything, Player.SkipMode);
 
-            menu.Options.SetMasterVolume(0.2f);
-            menu.Options.SetBgmVolume(0.4f);
-            menu.Options.SetSfxVolume(0.6f);
-            menu.Options.SetVoiceVolume(0.8f);
+            Set("MasterVolume", 0.2f);
+            Set("BgmVolume", 0.4f);
+            Set("SfxVolume", 0.6f);
+            Set("VoiceVolume", 0.8f);
+            Assert.False(Clicks.Set("BgmVolume", 2));
             Assert.Equal(0.4f, Audio.BgmVolume);
 
             Relaunch();
@@ -319,11 +322,11 @@ namespace Game.Tests
             Screen.SetResolution(1280, 720, false);
             menu.Options.gameObject.SetActive(true);
             Assert.True(menu.FullscreenOn.activeSelf);
-            menu.Options.SetMasterVolume(0.2f);
-            menu.Options.SetVoiceVolume(0.9f);
+            Set("MasterVolume", 0.2f);
+            Set("VoiceVolume", 0.9f);
             Engine.GetService<ILocalizationManager>().SelectLocaleAsync("en");
 
-            menu.Options.SetToDefault();
+            Click("Default");
             Assert.Equal((Display.main.systemWidth, Display.main.systemHeight, true), (Screen.width, Screen.height, Screen.fullScreen));
             Assert.True(menu.FullscreenOff.activeSelf);
             Assert.Equal("zh-TW", ((LocalizationService)Engine.GetService<ILocalizationManager>()).SelectedLocale);
