@@ -7,8 +7,8 @@ namespace Play
 {
     /// <summary>
     /// The pointer's part: buttons as a scene's prefabs hold them, and a player's click on one, or drag
-    /// or pick of a slider or dropdown, by its object's name. Any scene's builder makes its buttons with Add; a click finds them among those
-    /// shown, whichever scene or page made them.
+    /// or pick of a slider or dropdown, by its object's name. Any scene's builder makes its buttons with
+    /// Add; a click finds them among those shown, whichever scene or page made them.
     /// </summary>
     public static class Clicks
     {

@@ -86,10 +86,11 @@ namespace Play
         /// </summary>
         public static string Status()
         {
-            string script = ((ScriptPlayerService)Engine.GetService<IScriptPlayer>()).PlayedScript;
+            var player = (ScriptPlayerService)Engine.GetService<IScriptPlayer>();
+            string script = player.PlayedScript;
             var audio = ZalveTor.AudioManager.instance;
             string screen = Current.Options.isActiveAndEnabled ? $" screen={Screen.width}x{Screen.height}{(Screen.fullScreen ? " fullscreen" : " windowed")}" +
-                $" skip={Engine.GetService<IScriptPlayer>().SkipMode} master={audio.masterVolume:F2} bgm={audio.bgmVolume:F2} sfx={audio.sfxVolume:F2} voice={audio.voiceVolume:F2}" : "";
+                $" skip={player.SkipMode} master={audio.masterVolume:F2} bgm={audio.bgmVolume:F2} sfx={audio.sfxVolume:F2} voice={audio.voiceVolume:F2}" : "";
             string skin = Current.Skin.isActiveAndEnabled ? $" skin=[{string.Join(" ", Current.SkinLabels.Select(l => l.text))}]" +
                 (Current.SkinView.isActiveAndEnabled ? $" zoom={Current.SkinGroup.localScale.x:F2}" : "") : "";
             PlayerData data = PlayerManager.instance.m_Data;
