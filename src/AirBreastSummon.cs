@@ -35,8 +35,8 @@ public class AirBreastSummon : MonoBehaviour
         float randomY = Random.Range(RangeY.x, RangeY.y);
         Vector2 pos = new Vector2(randomX, randomY);
         airBreast.Spawn(pos);
-        // Instances are only removed by OnKill, so a pooled object reused again can appear in the
-        // list twice.
+        // Instances are removed by OnKill and Clean, so a pooled object reused again can appear in
+        // the list twice.
         AirBreasts.Add(airBreast);
         airBreast.target = Target;
         int temp_I = Index;
@@ -64,6 +64,7 @@ public class AirBreastSummon : MonoBehaviour
         {
             AirBreasts[i].gameObject.SetActive(false);
         }
+        AirBreasts.Clear();
     }
 
     public void SummonOver()

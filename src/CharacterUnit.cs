@@ -141,6 +141,7 @@ public class CharacterUnit : GameUnit            //角色
     {
         base.HurtReactionTime();
         ReactionTime = 0.15f;
+        ReactionTimeAction.Kill();
         ReactionTimeAction = DOTween.Sequence();
         // A zero-length tween sets the animator to one tenth speed at once, giving a short
         // hit-stop.

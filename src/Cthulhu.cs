@@ -323,6 +323,10 @@ public class Cthulhu : EnemyUnit
 	{
 		base.StopAction();
 		FishPool.instance.HideAll();
+		for (int i = 0; i < BubblePool.instance.Bubbles.Count; i++)
+		{
+			BubblePool.instance.Bubbles[i].gameObject.SetActive(false);
+		}
 		BubblePool.instance.Bubbles.Clear();
 	}
 	//----------------------------------------

@@ -232,6 +232,7 @@ public class Ithaqua : EnemyUnit
 
     public void Thrust()
     {
+        isRush = true;
         trailRenderer.enabled = true;
         isInvulnerable = true;
         AttackArea.SetActive(true);

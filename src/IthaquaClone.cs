@@ -161,6 +161,7 @@ public class IthaquaClone : EnemyUnit
     public void Thrust()
     {
         Debug.print("Thrust");
+        isRush = true;
         trailRenderer.enabled = true;
         isInvulnerable = true;
         AttackArea.SetActive(true);

@@ -64,6 +64,7 @@ public class LandBreastSummon : MonoBehaviour
         {
             LandBreasts[i].gameObject.SetActive(false);
         }
+        LandBreasts.Clear();
     }
 
     public void SummonOver()

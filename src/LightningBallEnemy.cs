@@ -130,6 +130,7 @@ public class LightningBallEnemy : EnemyUnit
         print("死亡");
         rb2D.isKinematic = false;
         isEnable = false;
+        transform.DOKill();
         nyarlathotepMask.OnLightningBallEnemyDead();
     }
 
@@ -159,7 +160,7 @@ public class LightningBallEnemy : EnemyUnit
             float Value = 0;
             DOTween.To(() => { return Value; },
                         (x) => { Value = x; },
-                        1, 0.15f).OnComplete(() =>
+                        1, 0.15f).SetTarget(transform).OnComplete(() =>
                         {
                             Shoot(Index);
                         });

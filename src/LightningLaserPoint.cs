@@ -52,6 +52,7 @@ public class LightningLaserPoint : MonoBehaviour
     {
         ShootLine.SetActive(false);
         ShootPos.SetActive(false);
+        AttackArea.SetActive(false);
         Hide();
         LightningLaser_Point?.ShootOver();
     }

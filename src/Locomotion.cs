@@ -22,12 +22,12 @@ public class Locomotion : MonoBehaviour
     //然后在Update方法中计算当前帧与上一帧之间的距离
     void Update()
     {
-        // Distance in world units since the last frame. For example, moving 0.1 at a deltaTime of
-        // 0.02 sends 0.002.
+        // Distance in world units since the last frame, per second. For example, moving 0.1 at a
+        // deltaTime of 0.02 sends 5.
         float distance = Vector3.Distance(transform.position, positionLastFrame);
 
         //将距离值乘以Time.deltaTime
-        animator.SetFloat("MoveSpeed", distance * Time.deltaTime);
+        animator.SetFloat("MoveSpeed", distance / Time.deltaTime);
         //将乘积值作为MoveSpeed参数传递给Animator组件
         positionLastFrame = transform.position;
     }

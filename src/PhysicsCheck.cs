@@ -59,8 +59,8 @@ public class PhysicsCheck : MonoBehaviour
         {
             // Side probes sit near the collider edge at half height; the bottom corner probes sit
             // 25% further out, at bottomOffset's height.
-            RightOffset = new Vector2((coll.bounds.size.x + coll.offset.x) / 2, coll.bounds.size.y / 2);
-            LeftOffset = new Vector2(-RightOffset.x, RightOffset.y);
+            RightOffset = new Vector2(coll.bounds.size.x / 2 + coll.offset.x, coll.bounds.size.y / 2);
+            LeftOffset = new Vector2(-coll.bounds.size.x / 2 + coll.offset.x, RightOffset.y);
 
             // Uses bottomOffset as set in the inspector, so it must be set before Awake.
             LeftbottomOffset = new Vector2(LeftOffset.x*1.25f, bottomOffset.y);

@@ -370,6 +370,7 @@ public class ShubNiggurath : EnemyUnit
         // updates.
         rb2D.isKinematic = false;
         isEnable = false;
+        transform.DOKill();
     }
     public void MoveToCenter()
     {

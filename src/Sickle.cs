@@ -31,7 +31,7 @@ public class Sickle : MonoBehaviour
 		{
 			float Value = 0;
 			print("ShootSickleB");
-			DOTween.To(() => Value, x => Value = x, 1, 1).SetUpdate(UpdateType.Fixed).OnUpdate(() => {Move(Value);}).OnComplete(() =>
+			DOTween.To(() => Value, x => Value = x, 1, 1).SetTarget(transform).SetUpdate(UpdateType.Fixed).OnUpdate(() => {Move(Value);}).OnComplete(() =>
 			{
 				Back();
 			});

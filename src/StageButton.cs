@@ -55,9 +55,9 @@ public class StageButton : MonoBehaviour
 
         Stage_Icon.raycastTarget = false;
         Stage_Icon.transform.localScale = new Vector3(1f, 1f, 1f);
-        Stage_Icon.color = new Color(1f, 1f, 1f, 1f);
-        Stage_Field.color = new Color(1f, 1f, 1f, 1f);
-        Stage_txt.color = new Color(0f, 0f, 0f, 1f);
+        Stage_Icon.color = new Color(1f, 1f, 1f, 0f);
+        Stage_Field.color = new Color(1f, 1f, 1f, 0f);
+        Stage_txt.color = new Color(0f, 0f, 0f, 0f);
 
         Complete_Img.gameObject.SetActive(false);
         New_Img.gameObject.SetActive(false);
@@ -282,7 +282,7 @@ public class StageButton : MonoBehaviour
                 else if (PlayerManager.instance.m_Data.Progress == 35)
                 {
                     result = true;
-                    TempScritpName = "38";
+                    TempScritpName = "36";
 
                 }
                 else if (PlayerManager.instance.m_Data.Progress == 37)

@@ -49,7 +49,7 @@ public class SystemConfig
 
     }
 
-    public void SetToDefault()
+    public async void SetToDefault()
     {
         //螢幕全屏
         SetFullScreen(true);
@@ -72,7 +72,7 @@ public class SystemConfig
         
         var locale = "zh-TW";
         PlayerPrefs.SetString("locale", locale);
-        Engine.GetService<ILocalizationManager>().SelectLocaleAsync(locale);
+        await Engine.GetService<ILocalizationManager>().SelectLocaleAsync(locale);
         
 
         // Settings are saved only at the end, after the locale is changed.

@@ -47,6 +47,11 @@ public class TeleportPoint : MonoBehaviour
         Box2D.enabled = true;
     }
 
+    private void OnDestroy()
+    {
+        inputControl?.Disable();
+    }
+
     //讓玩家可以按下指定輸入指令後進行傳送
     public async void Teleport(InputAction.CallbackContext obj)
     {

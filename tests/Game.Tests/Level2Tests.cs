@@ -80,6 +80,11 @@ namespace Game.Tests
             EngineHost.RunSeconds(2);
             Assert.Contains(LiveClones, c => c.curStateName == "Attack");
             Assert.Equal(new Vector3(88, 0.5f, 0), Boss.transform.position);
+            // A thrust, at full speed as it starts, ends once the clone has slowed to a stop.
+            IthaquaClone thrusting = null;
+            RunUntil(() => (thrusting = LiveClones.FirstOrDefault(c => (int)c.Get("AttackMode") == 1 && Mathf.Abs(c.rb2D.velocity.x) > 16)) != null);
+            EngineHost.RunSeconds(0.6f);
+            Assert.False(thrusting.trailRenderer.enabled);
 
             Tap("3");
             while (LiveClones.Length > 0) Strike(LiveClones[0]);

@@ -167,5 +167,18 @@ namespace Game.Tests
             Assert.Contains("SE-win", Naninovel.Engine.GetService<Naninovel.AudioService>().Played);
             Assert.Contains("Boss_3_battle voice 04", Naninovel.Engine.GetService<Naninovel.AudioService>().Played);
         }
+
+        [Fact]
+        public void FelledOnItsWayToTheCentreItFiresNoLaser()
+        {
+            level.Boss.currentHealth = 150;
+            level.Boss.isInvulnerable = false;
+            StartBattle();
+            RunUntil(() => level.Boss.Anim.GetBool("IsFly"));
+            level.Boss.Hurt(150);
+            EngineHost.RunSeconds(1.5f);
+            Assert.Equal("Dead", level.Boss.curStateName);
+            Assert.False(level.Laser.gameObject.activeSelf);
+        }
     }
 }

@@ -103,20 +103,23 @@ namespace Game.Tests
         public void TheMaskSendsPillarsThatBreakTheGlassAimsItsLaserAtThePlayerAndHidesBehindOrbsUntilTheyFall()
         {
             MeetTheMask();
-            bool pillars = false, aimed = false, fired = false;
+            bool pillars = false, aimed = false;
+            LightningLaserPoint fired = null;
             RunUntil(() =>
             {
                 pillars |= Active<LightningPillar>().Length == 2;
                 var beam = Active<LightningLaserPoint>().FirstOrDefault(p => p.Index == 0);
                 // While it aims, the first segment points at the player.
                 aimed |= beam != null && !beam.ShootLine.activeSelf && Mathf.Abs(Vector2.SignedAngle(beam.transform.up, PlayerPos - beam.transform.position)) < 1;
-                fired |= beam != null && beam.ShootLine.activeInHierarchy;
-                return pillars && fired && level.Orbs.All(o => o.gameObject.activeSelf);
+                if (beam != null && beam.ShootLine.activeInHierarchy) fired = beam;
+                return pillars && fired != null && level.Orbs.All(o => o.gameObject.activeSelf);
             }, 6000);
 
             Assert.True(pillars);
             Assert.True(aimed);
-            Assert.True(fired);
+            // Once the shot is over, so is its attack area.
+            RunUntil(() => !fired.ShootLine.activeSelf);
+            Assert.False(((GameObject)fired.Get("AttackArea")).activeSelf);
             Assert.Contains(level.GlassFloors, g => !g.gameObject.activeSelf);
             Assert.True(level.Player.currentHealth < level.Player.maxHealth);
 

@@ -84,6 +84,7 @@ namespace Game.Tests
         [InlineData(10, -1, 2, "0 1 2", null, "Level_1")]
         [InlineData(10, 1, 2, "0 1 2", "11", "Menu")]
         [InlineData(20, 2, 4, "0 1 3 4 5", null, "Stage_5")]
+        [InlineData(35, 4, 1, "0 1 3 4 5 7", "36", "Menu")]
         public void MapShowsStagesProgressAllowsAndClickPlaysStoryBossOrStage(int progress, int bossProgress, int stage, string shown, string script, string scene)
         {
             Data.Progress = progress;

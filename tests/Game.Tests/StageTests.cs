@@ -121,6 +121,7 @@ namespace Game.Tests
             Assert.Equal("Stage_1", SceneManager.GetActiveScene().name);
             Assert.Equal(3, Audio.Played.Count);
 
+            TeleportPoint left = stage.Points[0];
             stage.Points[1].StageName = "Map";
             WalkTo(92);
             WalkTo(95);
@@ -130,6 +131,7 @@ namespace Game.Tests
             Assert.Equal("MapUI", NaninovelUI.Current.OpenPages());
             Assert.True(NaninovelInput);
             Assert.Equal(-1, PlayerPrefs.GetInt("TeleportPoint"));
+            Assert.False(left.inputControl.asset.enabled);
         }
 
         [Fact]
